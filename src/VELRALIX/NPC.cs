@@ -1,0 +1,4 @@
+namespace VELRALIX {
+    public class NPC : Actor {
+    }
+}

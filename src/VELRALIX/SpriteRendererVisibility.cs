@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+using Vexe.Runtime.Types;
+
+namespace VELRALIX
+{
+	[System.Serializable]
+	public class SpriteRendererVisibility : GameEvent
+	{
+
+		[Comment ("Enable/Disable a Sprite Renderer visibility.", true)]
+		public SpriteRenderer spriteRenderer;
+
+		private bool enable;
+
+		public SpriteRendererVisibility(){}
+
+		/// <summary>
+		/// Sets the renderer's enabled state from the enable flag, then pauses briefly.
+		/// </summary>
+		public override IEnumerator IExecute()
+		{
+			spriteRenderer.enabled = enable;
+			yield return new WaitForSeconds(0.01f);
+		}
+		
+	}
+}
