@@ -124,7 +124,7 @@ public class VELRALIX_Item : MonoBehaviour
         if (item.cutscene != null)
         {
             Cutscene cutscene = item.cutscene;
-            if (!cutscene.HasRunOnce() && cutscene.triggerModule == Cutscenes.TriggerModulesList.Combine)
+            if (!cutscene.HasRunOnce() && cutscene.triggerModule == VELRALIX.Cutscenes.TriggerModulesList.Combine)
             {
                 cutscene.Begin();
                 return;

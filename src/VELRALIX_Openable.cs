@@ -88,17 +88,17 @@ public class VELRALIX_Openable : MonoBehaviour
             switch(m_examinable.examineBehaviour)
 			{
                 case Examinable.examineType.LinearText:
-                    m_examinable.ExamineLinear();
+                    VELRALIX_Player.ii.Say(m_examinable.ExamineLinear());
 				    break;
                 // LinearThenLastText uses the same call as LinearText.
                 case Examinable.examineType.LinearThenLastText:
-                    m_examinable.ExamineLinear();
+                    VELRALIX_Player.ii.Say(m_examinable.ExamineLinear());
 				    break;
                 case Examinable.examineType.LinearThenRandomText:
-                    m_examinable.ExamineLinearThenRandom();
+                    VELRALIX_Player.ii.Say(m_examinable.ExamineLinearThenRandom());
 				    break;
                 case Examinable.examineType.RandomText:
-                    m_examinable.ExamineRandom();
+                    VELRALIX_Player.ii.Say(m_examinable.ExamineRandom());
 				    break;
 			}
 		}
@@ -130,7 +130,7 @@ public class VELRALIX_Openable : MonoBehaviour
         if (GetComponentInChildren<Cutscene>() != null)
         {
             Cutscene cutscene = GetComponentInChildren<Cutscene>();
-            if (!cutscene.HasRunOnce() && cutscene.triggerModule == Cutscenes.TriggerModulesList.Open)
+            if (!cutscene.HasRunOnce() && cutscene.triggerModule == VELRALIX.Cutscenes.TriggerModulesList.Open)
             {
                 cutscene.Begin();
                 return;

@@ -1,4 +1,3 @@
-using Assets.GameData.Scripts;
 using UnityEngine;
 using System.Collections.Generic;
 using VELRALIX;

@@ -4,7 +4,6 @@ using VELRALIX;
 using PELRINIX;
 using Vexe.Runtime.Types;
 using System;
-using EnhancedHierarchy.Icons;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -903,7 +902,7 @@ namespace VELRALIX {
                 }
             } 
             
-            Quests.GetQuest(quest).Properties[property] = value;
+            QuestManager.ii.GetQuest(quest).Properties[property] = value;
 
             timesExecuted++;
             isDone = true;

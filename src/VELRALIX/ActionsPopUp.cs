@@ -105,7 +105,7 @@ namespace VELRALIX
 		// Hides this panel (turns off the canvas)
 		public void Hide()
 		{
-			for(int i=0; i < buttons.Length-1; i++)
+			for(int i=0; i < buttons.Length; i++)
 			{
 				if(buttons[i].isActiveAndEnabled){
 					buttons[i].gameObject.SetActive(false);

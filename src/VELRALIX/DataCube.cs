@@ -47,7 +47,7 @@ namespace VELRALIX
 
 		public override IEnumerator ExecuteAction ()
 		{
-			DataLogController.ii.ReceiveDatalog (datalog);
+			DataLogController.ii.ReceiveDatalog (DataLogController.ii.GetDatalog(dataLogID));
 			// Blocks this action until the datalog reader closes, polling every 0.1 s.
 			while (VELRALIX_GameState.ii.DATALOG_READER_OPEN) {
 				yield return new WaitForSeconds (0.1f);

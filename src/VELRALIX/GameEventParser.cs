@@ -130,6 +130,10 @@ namespace VELRALIX
                     yield return CutsceneController.ii.StartCoroutine(WalkTo(Method, splittedParameters));
                 }
                 #endregion
+                else if (Method == "LookAt")
+                {
+                    yield return CutsceneController.ii.StartCoroutine(LookAt(splittedParameters));
+                }
 
                 #region Default Events
                 else if (Method == "Default")
@@ -1249,7 +1253,7 @@ namespace VELRALIX
                     yield break;
                 }
 
-                var Event = new QuestStart();
+                var Event = new QuestEnd();
                 Event.quest = splittedParameters[0];
                 yield return CutsceneController.ii.StartCoroutine(Event.IExecute());
             }
@@ -1267,7 +1271,7 @@ namespace VELRALIX
                 Event.value = splittedParameters[2];
 
 
-                yield return new WaitForSeconds(0.01f);
+                yield return CutsceneController.ii.StartCoroutine(Event.IExecute());
             }
             else if (Method == "GetQuestStatus")
             {

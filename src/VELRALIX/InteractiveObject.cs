@@ -287,7 +287,7 @@ namespace VELRALIX
 				if(gameObject.GetComponent<Openable>() != null ){
 					
 					//If an exit is openable, it's an exit when it's open
-					if(gameObject.GetComponent<Openable>().State == ObjectStates.Open){
+					if(gameObject.GetComponent<Openable>().State == OpenableStates.Open){
 						
 						exit = true;
 						

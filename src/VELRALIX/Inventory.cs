@@ -263,12 +263,12 @@ namespace VELRALIX{
 		}
 		
 		public void Show(){
-			
+			StartCoroutine(FadeTo(true, 1f, animationFadeSpeed));
 				
 		}
 		
 		public void Hide(){
-			
+			StartCoroutine(FadeTo(false, 0f, animationFadeSpeed));
 				
 		}
 		

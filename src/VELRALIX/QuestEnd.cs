@@ -15,12 +15,13 @@ namespace VELRALIX
 		/// </summary>
 		public override void Execute()
 		{
-			Quests.GetQuest(quest).End();
+			QuestManager.ii.GetQuest(quest).End();
 			isDone = true;
 		}
 
 		public override IEnumerator IExecute()
 		{
+			Execute();
 			yield return new WaitForSeconds (0.1f);
 		}
 	}	

@@ -1,4 +1,3 @@
-using Assets.GameData.Scripts.Rooms;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -11,7 +11,7 @@ namespace VELRALIX
 		[Comment ("Enable/Disable a Sprite Renderer visibility.", true)]
 		public SpriteRenderer spriteRenderer;
 
-		private bool enable;
+		public bool enable;
 
 		public SpriteRendererVisibility(){}
 

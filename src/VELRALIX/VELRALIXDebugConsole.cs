@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Vexe.Runtime.Types;
 using VELRALIX.DataLogsManager;
-using Inventory;
+using static VELRALIX.Inventory;
 
 namespace VELRALIX {
 	/// <summary>
