@@ -106,6 +106,7 @@ namespace VELRALIX {
 			}
 			
 			Debug.Log("Stop Sound");
+			if(audioSource.clip == clip) audioSource.Stop();
 		}
 		
 		public void AudioStopAll(){
