@@ -44,6 +44,7 @@ namespace VELRALIX
                 }
                 else
                 {
+                    ActionsPopup.ii.Hide();
                     ActionsPopup.ii.Show();
                 }
                 return;
