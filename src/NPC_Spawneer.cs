@@ -5,7 +5,7 @@ using VELRALIX;
 using Vexe.Runtime.Types;
 
 /// <summary>
-/// Sends the customers in one after another, starting over after the last. The current customer
+/// Sends the customers in one after another. The current customer
 /// stands at spot, the others wait at away (outside the room). They are moved, not deactivated,
 /// so the conversation that sends a customer away keeps running on it.
 /// </summary>
@@ -56,7 +56,7 @@ public class NPC_Spawneer : BetterBehaviour
 	{
 		if (current >= 0)
 			customers[current].actor.transform.position = away.position;
-		current = (current + 1) % customers.Count;
+		current++;
 		Customer next = customers[current];
 		next.actor.transform.position = spot.position;
 		VELRALIX_GameState.ii.CurrentCustormer = next.actor;
