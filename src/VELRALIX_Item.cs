@@ -195,7 +195,7 @@ public class VELRALIX_Item : MonoBehaviour
         {
             yield return new WaitForSeconds(0.1f);
         }
-        actor.MoveTo(transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+        StartCoroutine(actor.MoveTo(transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
         while (actor.WALKING || VELRALIX_GameState.ii.BUSY)
         {
             yield return new WaitForSeconds(0.1f);

@@ -139,7 +139,7 @@ public class VELRALIX_Openable : MonoBehaviour
         if (movePlayerBeforeOpen)
         {
             VELRALIX_GameState.ii.CUTSCENE = true;
-            VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+            StartCoroutine(VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
         }
         // IOpen waits until walking stops, so the move above completes before the state changes.
         StartCoroutine("IOpen");
@@ -187,7 +187,7 @@ public class VELRALIX_Openable : MonoBehaviour
         if (movePlayerBeforeOpen)
         {
             VELRALIX_GameState.ii.CUTSCENE = true;
-            VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+            StartCoroutine(VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
         }
         StartCoroutine("IUnlock");
 	}

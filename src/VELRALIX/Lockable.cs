@@ -31,11 +31,11 @@ namespace VELRALIX
 			yield return StartCoroutine (openableModule.ExecuteAfterUnlockingActions ());
 		}
 		/// <summary>
-		/// Only logs and waits; the state changes only through Unlock.
+		/// Unlocks the object (an Item combined with the Unlock method runs it).
 		/// </summary>
 		public override IEnumerator ExecuteAction ()
 		{
-			Debug.Log("Unlocking");
+			yield return StartCoroutine (Unlock ());
 			yield return new WaitForSeconds(0.1f);
 		}
 		
