@@ -130,7 +130,7 @@ namespace VELRALIX
 			// whatever its previous value.
 			AddToInventory ();
 			m_IObject.PostEvent (ActorActions.Take);
-			Taken = true;
+			Taken = inInventory;
 			VELRALIX_GameState.ii.CUTSCENE = false;
 
 		}
@@ -265,7 +265,8 @@ namespace VELRALIX
 	public void AddToInventory ()
 	{
 		// Needs an object tagged TemporalTrash in the scene; FindGameObjectWithTag returns null
-		// otherwise and this throws.
+		// otherwise and this throws. With every slot full the item stays where it is.
+		if (Inventory.ii.FindEmptySlot () < 0) { Inventory.ii.AddItem (this); return; }
 		transform.position = GameObject.FindGameObjectWithTag ("TemporalTrash").transform.position;
 		
 		Inventory.ii.AddItem (this);

@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using VELRALIX;
+using Xunit;
+
+public class InventoryTests
+{
+    public static InteractiveObject Obj(ExampleScene s, string name, Vector3 pos)
+    {
+        GameObject go = ExampleScene.New(name, pos, s.room.transform);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        InteractiveObject o = go.AddComponent<InteractiveObject>();
+        o.Reset();
+        return o;
+    }
+
+    static void Take(ExampleScene s)
+    {
+        s.player.FocusedObject = s.lamp;
+        CharacterActions.Take();
+        s.SayAndSkip(s.player);
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+    }
+
+    static void Combine(ExampleScene s, InteractiveObject target)
+    {
+        s.inventory.CombineItem(0);
+        s.player.FocusedObject = target;
+        CharacterActions.Combine();
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 1200));
+    }
+
+    [Fact]
+    public void TakeRunsTheTakeEventsAndPutsTheLampInTheFirstSlot()
+    {
+        ExampleScene s = ExampleScene.Build();
+        GameObject sign = ExampleScene.New("Sign");
+        s.lamp.GetComponent<Item>().onTakeEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } };
+        EngineHost.Step();
+        s.ClickAt(s.lamp.transform.position);
+        s.ClickAction(ActorActions.Take);
+        s.SayAndSkip(s.player);
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+
+        Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
+        Assert.Equal("LampIcon", s.inventory.slots[0].itemSpriteGO.GetComponent<Image>().sprite.name);
+        Assert.Equal(new Vector3(100, 100, 0), s.lamp.transform.position);
+        Assert.False(sign.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TakeWithAFullInventorySaysSoAndLeavesTheItemElseFillsTheFirstEmptySlot()
+    {
+        ExampleScene s = ExampleScene.Build();
+        EngineHost.Step();
+        for (int i = 0; i < 3; i++) s.inventory.AddItem(ExampleScene.New("Junk" + i).AddComponent<Item>());
+        Take(s);
+        Assert.Equal("I can't carry any more objects!", s.SayAndSkip(s.player));
+        Assert.Equal(new Vector3(6, -1, 0), s.lamp.transform.position);
+        Assert.False(s.lamp.GetComponent<Item>().IsInInventory());
+
+        s.inventory.RemoveItemAtIndex(1);
+        Take(s);
+        Assert.Equal("Junk0 (Junk0) | Lamp (Lamp) | Junk2 (Junk2)", s.Slots());
+        Assert.Equal(1, s.lamp.GetComponent<Item>().GetInventorySlot());
+    }
+
+    [Fact]
+    public void ASelectedItemUsedOnItsTargetRunsTheCombineEventsAndLeavesTheInventory()
+    {
+        ExampleScene s = ExampleScene.Build();
+        InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0));
+        customer.allowedActions.Add(ActorActions.Combine);
+        GameObject sign = ExampleScene.New("Sign");
+        s.lamp.GetComponent<Item>().ItemsToCombine.Add(new Item.TargetItems { TargetObject = customer, destroyAfterCombine = Item.DestroyAfterCombine.This,
+            onCombineEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } }, afterCombineEvents = new List<GameEvent>() });
+        EngineHost.Step();
+        Take(s);
+
+        s.inventory.CombineItem(0);
+        s.ClickAt(customer.transform.position);
+        Assert.Equal("Use Lamp with Customer", s.hotspots.HotspotText);
+        s.ClickAction(ActorActions.Combine);
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 1200));
+
+        Assert.Equal("Empty | Empty | Empty", s.Slots());
+        Assert.False(sign.activeSelf);
+        Assert.Null(s.player.SelectedInventoryObject);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void CombineDestroysThenHidesThenUnhides()
+    {
+        ExampleScene s = ExampleScene.Build();
+        InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0)), vase = Obj(s, "Vase", new Vector3(-3, -1, 0));
+        Item lamp = s.lamp.GetComponent<Item>();
+        EngineHost.Step();
+        Take(s);
+        Item.TargetItems t = new Item.TargetItems { TargetObject = customer, onCombineEvents = new List<GameEvent>(), afterCombineEvents = new List<GameEvent>() };
+        lamp.ItemsToCombine.Add(t);
+
+        t.destroyAfterCombine = Item.DestroyAfterCombine.Other;
+        t.unHideAfterCombine = Item.UnHideAfterCombine.Other;
+        Combine(s, customer);
+        Assert.Equal(ObjectStates.Interactive, customer.State);
+        Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
+        Assert.False(s.state.INVENTORY_ITEM_SELECTED);
+
+        t.destroyAfterCombine = Item.DestroyAfterCombine.Both;
+        t.unHideAfterCombine = Item.UnHideAfterCombine.None;
+        t.hideAfterCombine = Item.HideAfterCombine.Select;
+        t.hideItemsAfterCombine = new List<InteractiveObject> { vase };
+        Combine(s, customer);
+        Assert.Equal(ObjectStates.Hidden, customer.State);
+        Assert.Equal(ExampleScene.HiddenLayer, vase.gameObject.layer);
+        Assert.Equal("Empty | Empty | Empty", s.Slots());
+    }
+
+    [Fact]
+    public void CombineOnAWrongTargetSaysTheItemsUnusableLineOrADefault()
+    {
+        ExampleScene s = ExampleScene.Build();
+        InteractiveObject vase = Obj(s, "Vase", new Vector3(-3, -1, 0));
+        EngineHost.Step();
+        Take(s);
+        Combine(s, vase);
+        Assert.Equal("That doesn't work.", s.SayAndSkip(s.player));
+
+        s.lamp.GetComponent<Item>().unusableSpeech = "Not on a vase.";
+        Combine(s, vase);
+        Assert.Equal("Not on a vase.", s.SayAndSkip(s.player));
+        Assert.Null(s.player.SelectedInventoryObject);
+        Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
+    }
+
+    [Fact]
+    public void SlotPopupsExamineTheItemWhileTheInventoryHidesAndSelectIt()
+    {
+        ExampleScene s = ExampleScene.Build();
+        s.lamp.GetComponent<Examinable>().Reset();
+        EngineHost.Step();
+        s.lamp.GetComponent<Item>().AddToInventory();
+        s.inventory.AddItem(ExampleScene.New("Junk").AddComponent<Item>());
+        Transform slot0 = s.inventory.slots[0].slotGameObject.transform, slot1 = s.inventory.slots[1].slotGameObject.transform;
+
+        s.inventory.OpenSlotPopUp(0);
+        Assert.Equal(40, slot0.localPosition.y);
+        s.inventory.OpenSlotPopUp(1);
+        Assert.Equal(0, slot0.localPosition.y);
+        Assert.Equal(40, slot1.localPosition.y);
+        s.inventory.OpenSlotPopUp(1);
+        Assert.False(s.inventory.slots[1].isPopupOpen);
+
+        s.inventory.OpenSlotPopUp(0);
+        s.inventory.ExamineItem(0);
+        Assert.False(s.inventory.slots[0].isPopupOpen);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(0, s.inventory.inventoryCanvasGroup.alpha);
+        Assert.Equal("A lava lamp. Groovy.", s.SayAndSkip(s.player));
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(1, s.inventory.inventoryCanvasGroup.alpha);
+        Assert.Equal(new Vector3(-6, -3, 0), s.player.transform.position);
+
+        s.inventory.CombineItem(0);
+        Assert.Equal(Color.red, s.inventory.slots[0].slotGameObject.GetComponent<Image>().color);
+        Assert.Same(s.lamp.GetComponent<Item>(), s.player.SelectedInventoryObject);
+        s.inventory.DeSelectSlot(0);
+        Assert.Equal(Color.white, s.inventory.slots[0].slotGameObject.GetComponent<Image>().color);
+        Assert.Null(s.player.SelectedInventoryObject);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
