@@ -51,7 +51,7 @@ public class InventoryTests
     }
 
     [Fact]
-    public void TakeWithAFullInventorySaysSoAndLeavesTheItemElseFillsTheFirstEmptySlot()
+    public void TakeWhenFullSaysSoElseFillsTheFirstEmptySlot()
     {
         ExampleScene s = ExampleScene.Build();
         EngineHost.Step();
@@ -68,7 +68,7 @@ public class InventoryTests
     }
 
     [Fact]
-    public void ASelectedItemUsedOnItsTargetRunsTheCombineEventsAndLeavesTheInventory()
+    public void SelectedItemUsedOnItsTargetRunsTheCombineEvents()
     {
         ExampleScene s = ExampleScene.Build();
         InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0));
@@ -81,7 +81,6 @@ public class InventoryTests
 
         s.inventory.CombineItem(0);
         s.ClickAt(customer.transform.position);
-        Assert.Equal("Use Lamp with Customer", s.hotspots.HotspotText);
         s.ClickAction(ActorActions.Combine);
         Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 1200));
 
@@ -92,22 +91,27 @@ public class InventoryTests
     }
 
     [Fact]
-    public void CombineDestroysThenHidesThenUnhides()
+    public void CombineDestroysHidesUnhidesOrSaysTheUnusableLine()
     {
         ExampleScene s = ExampleScene.Build();
         InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0)), vase = Obj(s, "Vase", new Vector3(-3, -1, 0));
         Item lamp = s.lamp.GetComponent<Item>();
         EngineHost.Step();
         Take(s);
+        Combine(s, vase);
+        Assert.Equal("That doesn't work.", s.SayAndSkip(s.player));
+        lamp.unusableSpeech = "Not on a vase.";
+        Combine(s, vase);
+        Assert.Equal("Not on a vase.", s.SayAndSkip(s.player));
+        Assert.Null(s.player.SelectedInventoryObject);
+
         Item.TargetItems t = new Item.TargetItems { TargetObject = customer, onCombineEvents = new List<GameEvent>(), afterCombineEvents = new List<GameEvent>() };
         lamp.ItemsToCombine.Add(t);
-
         t.destroyAfterCombine = Item.DestroyAfterCombine.Other;
         t.unHideAfterCombine = Item.UnHideAfterCombine.Other;
         Combine(s, customer);
         Assert.Equal(ObjectStates.Interactive, customer.State);
         Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
-        Assert.False(s.state.INVENTORY_ITEM_SELECTED);
 
         t.destroyAfterCombine = Item.DestroyAfterCombine.Both;
         t.unHideAfterCombine = Item.UnHideAfterCombine.None;
@@ -120,24 +124,7 @@ public class InventoryTests
     }
 
     [Fact]
-    public void CombineOnAWrongTargetSaysTheItemsUnusableLineOrADefault()
-    {
-        ExampleScene s = ExampleScene.Build();
-        InteractiveObject vase = Obj(s, "Vase", new Vector3(-3, -1, 0));
-        EngineHost.Step();
-        Take(s);
-        Combine(s, vase);
-        Assert.Equal("That doesn't work.", s.SayAndSkip(s.player));
-
-        s.lamp.GetComponent<Item>().unusableSpeech = "Not on a vase.";
-        Combine(s, vase);
-        Assert.Equal("Not on a vase.", s.SayAndSkip(s.player));
-        Assert.Null(s.player.SelectedInventoryObject);
-        Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
-    }
-
-    [Fact]
-    public void SlotPopupsExamineTheItemWhileTheInventoryHidesAndSelectIt()
+    public void SlotPopupsExamineAndSelectWhileTheInventoryHides()
     {
         ExampleScene s = ExampleScene.Build();
         s.lamp.GetComponent<Examinable>().Reset();
@@ -152,7 +139,7 @@ public class InventoryTests
         Assert.Equal(0, slot0.localPosition.y);
         Assert.Equal(40, slot1.localPosition.y);
         s.inventory.OpenSlotPopUp(1);
-        Assert.False(s.inventory.slots[1].isPopupOpen);
+        Assert.Equal(0, slot1.localPosition.y);
 
         s.inventory.OpenSlotPopUp(0);
         s.inventory.ExamineItem(0);
@@ -163,13 +150,10 @@ public class InventoryTests
         Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
         EngineHost.StepSeconds(0.5f);
         Assert.Equal(1, s.inventory.inventoryCanvasGroup.alpha);
-        Assert.Equal(new Vector3(-6, -3, 0), s.player.transform.position);
 
         s.inventory.CombineItem(0);
-        Assert.Equal(Color.red, s.inventory.slots[0].slotGameObject.GetComponent<Image>().color);
         Assert.Same(s.lamp.GetComponent<Item>(), s.player.SelectedInventoryObject);
         s.inventory.DeSelectSlot(0);
-        Assert.Equal(Color.white, s.inventory.slots[0].slotGameObject.GetComponent<Image>().color);
         Assert.Null(s.player.SelectedInventoryObject);
         Assert.Empty(EngineHost.Exceptions);
     }

@@ -1,0 +1,211 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using VELRALIX;
+using Xunit;
+
+public class RoomTests
+{
+    static Room Hall()
+    {
+        GameObject go = ExampleScene.New("Hall", new Vector3(30, 0, 0));
+        go.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Hall", new Vector2(20, 10));
+        Room hall = go.AddComponent<Room>();
+        hall.Reset();
+        return hall;
+    }
+
+    static Exit Door(Room room, string name, Vector3 pos)
+    {
+        GameObject go = ExampleScene.New(name, pos, room.transform);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
+        InteractiveObject o = go.AddComponent<InteractiveObject>();
+        Exit exit = go.AddComponent<Exit>();
+        o.Reset();
+        o.sweetSpotCoordinates = new Vector2(0, -2);
+        return exit;
+    }
+
+    static List<GameEvent> Hide(GameObject go) => new List<GameEvent> { new GameObjectVisibility { gameObject = go } };
+
+    [Fact]
+    public void ExitFadesToTheTargetRoomAndPlacesThePlayerAtTheTargetDoor()
+    {
+        ExampleScene s = ExampleScene.Build();
+        Room hall = Hall();
+        ParticleSystem officeDust = s.room.gameObject.AddComponent<ParticleSystem>(), hallDust = hall.gameObject.AddComponent<ParticleSystem>();
+        Exit officeDoor = Door(s.room, "OfficeDoor", new Vector3(-8, -1, 0)), hallDoor = Door(hall, "HallDoor", new Vector3(38, -1, 0));
+        officeDoor.targetExit = hallDoor;
+        GameObject loaded = ExampleScene.New("Loaded"), entered = ExampleScene.New("Entered");
+        hall.OnLoadEvents = Hide(loaded);
+        hallDoor.onEntryEvents = Hide(entered);
+        EngineHost.Step();
+        hallDust.Stop();
+
+        s.ClickAt(officeDoor.transform.position);
+        s.ClickAction(ActorActions.Exit);
+        Image fade = VELRALIX_CameraEffects.ii.fadeImage;
+        bool switchedInTheDark = false;
+        Assert.True(EngineHost.RunUntil(() => { switchedInTheDark |= s.roomManager.ActiveRoom == hall && fade.color.a > 0.95f; return !s.state.PERFORMING_ACTION; }, 2000));
+
+        Assert.True(switchedInTheDark && !fade.enabled);
+        Assert.Equal(new Vector3(30, 0, 0), s.mainCamera.transform.position);
+        Assert.Same(hall.GetComponentInChildren<VELRALIX_Grid>(), WalkableArea.ii.grid);
+        Assert.Equal(new Vector3(38, -3, 0), s.player.transform.position);
+        Assert.True(!officeDust.isPlaying && hallDust.isPlaying);
+        Assert.False(loaded.activeSelf || entered.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void StartAndReentryRunLoadEventsAndOnceEventsOnce()
+    {
+        ExampleScene s = ExampleScene.Build();
+        GameObject each = ExampleScene.New("Each"), once = ExampleScene.New("Once");
+        s.room.OnLoadEvents = Hide(each);
+        s.room.OnLoadEventsOnce = Hide(once);
+        s.mainCamera.transform.position = new Vector3(5, 5, -10);
+        EngineHost.Step(3);
+        Assert.False(each.activeSelf || once.activeSelf);
+        Assert.Equal(Vector3.zero, s.mainCamera.transform.position);
+
+        each.SetActive(true);
+        once.SetActive(true);
+        s.roomManager.StartCoroutine(new SetActiveRoom { room = s.room }.IExecute());
+        EngineHost.Step(3);
+        Assert.False(each.activeSelf);
+        Assert.True(once.activeSelf);
+    }
+
+    [Fact]
+    public void MoveActorPlacesAndReListsAndRelativeCoordinatesSpanTheImage()
+    {
+        ExampleScene s = ExampleScene.Build();
+        Room hall = Hall();
+        hall.DisableMovement = true;
+        Exit hallDoor = Door(hall, "HallDoor", new Vector3(38, -1, 0));
+        EngineHost.Step();
+        s.roomManager.ActiveRoom = hall;
+        s.roomManager.MoveActorToActiveRoom(s.player, hallDoor, new Vector2(1, 0));
+        s.roomManager.MoveActorToActiveRoom(s.player, hallDoor, new Vector2(1, 0));
+        Assert.Equal(new Vector3(39, -3, 0), s.player.transform.position);
+        Assert.Single(hall.ActorsInRoom);
+        Assert.DoesNotContain(s.player, s.room.ActorsInRoom);
+        Assert.False(s.player.bodySpriteRenderer.enabled);
+
+        s.roomManager.MoveActorToActiveRoom(s.player, null, Vector2.zero);
+        Assert.Equal(new Vector3(39, -3, 0), s.player.transform.position);
+        Assert.Equal(new Vector2(25, 5), s.roomManager.GetRelativeCoordinates(hall, 0.25f, 1));
+    }
+
+    [Fact]
+    public void ResetKeepsTheWalkableAreaAndRenamesKeepOneEntryPerObject()
+    {
+        ExampleScene s = ExampleScene.Build();
+        Room hall = Hall();
+        EngineHost.Step();
+        hall.gameObject.name = "Lobby";
+        hall.Reset();
+        Assert.Single(hall.GetComponentsInChildren<VELRALIX_Grid>());
+        Assert.False(s.defaults.Rooms.ContainsKey("Hall"));
+        s.room.UpdateDefaults("Lobby");
+        Assert.Equal(new[] { "Lobby" }, s.defaults.Rooms.Keys);
+        Assert.Same(s.room, s.defaults.Rooms["Lobby"]);
+
+        InteractiveObject vase = InventoryTests.Obj(s, "Vase", Vector3.zero);
+        s.lamp.UpdateDefaults("a");
+        s.lamp.UpdateDefaults("b");
+        vase.UpdateDefaults("b");
+        Assert.Equal(new[] { "b" }, s.defaults.interactiveObjects.Keys);
+        Assert.Same(vase, s.defaults.interactiveObjects["b"]);
+
+        s.player.UpdateDefaults("Hero");
+        s.player.UpdateDefaults("Boss");
+        Assert.Equal(new[] { "Boss" }, s.defaults.DialoggerActors.Keys);
+    }
+
+    [Fact]
+    public void ActionEventsZoomTheCutsceneCameraThenItHandsBack()
+    {
+        ExampleScene s = ExampleScene.Build();
+        s.lamp.GetComponent<Examinable>().beforeActionEvents = new List<GameEvent> { new Zoom { speed = 0.1f, time = 0.1f, waitEnd = true } };
+        EngineHost.Step();
+        Camera cam = CutsceneCamera.ii.cam;
+        s.ClickAt(s.lamp.transform.position);
+        s.ClickAction(ActorActions.Examine);
+        Assert.True(EngineHost.RunUntil(() => cam.orthographicSize < 4.5f, 1200));
+        Assert.True(cam.enabled && s.state.CUTSCENE);
+        s.SayAndSkip(s.player);
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+        Assert.InRange(cam.orthographicSize, 5, 5);
+        Assert.False(cam.enabled || s.state.CUTSCENE);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void OnlyTheOwnerClosesTheCutsceneCameraAndZoomsStopAtTheirLimits()
+    {
+        ExampleScene s = ExampleScene.Build();
+        EngineHost.Step();
+        CutsceneCamera c = CutsceneCamera.ii;
+        object a = "a", b = "b";
+        c.Enable(a);
+        c.Enable(b);
+        c.Disable(b);
+        Assert.True(c.cam.enabled);
+        Assert.Contains(EngineHost.Log, l => l.Contains("only a has permission"));
+        c.Disable(a);
+        Assert.False(c.cam.enabled);
+
+        float Run(IEnumerator zoom, int frames) { c.StartCoroutine(zoom); EngineHost.Step(frames); return c.cam.orthographicSize; }
+        Assert.InRange(Run(c.Zoom(1), 600), 0.08f, 0.1f);
+        Assert.InRange(Run(c.Zoom(-1), 600), 5, 5.011f);
+        Assert.InRange(Run(c.Zoom(0.5f, 0.05f), 60), 2.49f, 2.51f);
+        Assert.InRange(Run(c.ZoomOutToDefault(-2), 60), 5, 7);
+
+        c.CloseOn(s.lamp);
+        Assert.Equal(s.lamp.transform.position, c.transform.position);
+        s.mainCamera.orthographicSize = 3;
+        c.AlignWithMainCamera();
+        Assert.Equal(s.mainCamera.transform.position, c.transform.position);
+        Assert.Equal(3, c.cam.orthographicSize);
+    }
+
+    [Fact]
+    public void CameraBoundClampsToTheMapAndExtentsFollowTheAspect()
+    {
+        ExampleScene s = ExampleScene.Build();
+        Camera cam = ExampleScene.New("Cam", new Vector3(10, -10, -10)).AddComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = 8;
+        Camera_Bound bound = cam.gameObject.AddComponent<Camera_Bound>();
+        bound.mapX = 20;
+        bound.mapY = 10;
+        EngineHost.Step();
+        Assert.Equal(5, cam.orthographicSize);
+        Assert.Equal(new Vector3(1.111f, 0, -10), cam.transform.position);
+        Assert.Equal(17.778, cam.BoundsMax().x - cam.BoundsMin().x, 3);
+        Assert.Equal(-5, cam.BoundsMin().y);
+
+        cam.orthographicSize = 0.01f;
+        EngineHost.Step();
+        Assert.Equal(0.1f, cam.orthographicSize);
+        cam.orthographic = false;
+        Assert.Equal(Vector2.zero, cam.Extents());
+    }
+
+    [Fact]
+    public void CloseUpTextFlipsForALeftFacingActorAndBack()
+    {
+        EngineHost.Reset();
+        VELRALIX_CloseUpCam closeUp = ExampleScene.New("CloseUp").AddComponent<VELRALIX_CloseUpCam>();
+        RectTransform text = (closeUp.closeUpText = ExampleScene.NewText("CloseUpText")).rectTransform;
+        text.anchoredPosition = new Vector2(50, 0);
+        EngineHost.Step();
+        closeUp.Flip(false);
+        Assert.Equal((TextAnchor.MiddleRight, -1f, new Vector2(-50, 0)), (closeUp.closeUpText.alignment, text.localScale.x, text.anchoredPosition));
+        closeUp.Flip(true);
+        Assert.Equal((TextAnchor.MiddleLeft, 1f, new Vector2(50, 0)), (closeUp.closeUpText.alignment, text.localScale.x, text.anchoredPosition));
+    }
+}
