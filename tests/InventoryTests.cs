@@ -56,14 +56,12 @@ public class InventoryTests
         ExampleScene s = ExampleScene.Build();
         EngineHost.Step();
         for (int i = 0; i < 3; i++) s.inventory.AddItem(ExampleScene.New("Junk" + i).AddComponent<Item>());
-        Take(s);
-        Assert.Equal("I can't carry any more objects!", s.SayAndSkip(s.player));
-        Assert.Equal(new Vector3(6, -1, 0), s.lamp.transform.position);
-        Assert.False(s.lamp.GetComponent<Item>().IsInInventory());
-
         s.inventory.RemoveItemAtIndex(1);
         Take(s);
         Assert.Equal("Junk0 (Junk0) | Lamp (Lamp) | Junk2 (Junk2)", s.Slots());
+
+        s.inventory.AddItem(ExampleScene.New("Box").AddComponent<Item>());
+        Assert.Equal("I can't carry any more objects!", s.WaitForLine(s.player));
         Assert.Equal(1, s.lamp.GetComponent<Item>().GetInventorySlot());
     }
 

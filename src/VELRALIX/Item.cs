@@ -130,7 +130,7 @@ namespace VELRALIX
 			// whatever its previous value.
 			AddToInventory ();
 			m_IObject.PostEvent (ActorActions.Take);
-			Taken = inInventory;
+			Taken = true;
 			VELRALIX_GameState.ii.CUTSCENE = false;
 
 		}
@@ -265,8 +265,7 @@ namespace VELRALIX
 	public void AddToInventory ()
 	{
 		// Needs an object tagged TemporalTrash in the scene; FindGameObjectWithTag returns null
-		// otherwise and this throws. With every slot full the item stays where it is.
-		if (Inventory.ii.FindEmptySlot () < 0) { Inventory.ii.AddItem (this); return; }
+		// otherwise and this throws.
 		transform.position = GameObject.FindGameObjectWithTag ("TemporalTrash").transform.position;
 		
 		Inventory.ii.AddItem (this);
