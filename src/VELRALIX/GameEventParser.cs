@@ -492,12 +492,12 @@ namespace VELRALIX
                     Debug.LogWarning("No color " + SpeechColor + " defined in defaults. Using actor's current color.");
                 }
 
-                actor.SetSpeechColor(previousColor);
                 message = Message;
                 // Remembered across calls, so following lines without a prefix are spoken by this
                 // actor.
                 currentActor = actor;
                 yield return CutsceneController.ii.StartCoroutine(currentActor.ISay(message));
+                actor.SetSpeechColor(previousColor);
                 // Only the first prefixed match is spoken. The method ends here, so the fallback
                 // below runs only for lines without a prefix.
                 yield break;
