@@ -68,7 +68,7 @@ public class ScriptTests
         s.lamp.GetComponent<Examinable>().beforeActionEvents = before.ToList();
         s.ClickAt(s.lamp.transform.position);
         s.ClickAction(ActorActions.Examine);
-        return Play(() => !s.state.PERFORMING_ACTION, cond);
+        return Play(() => !s.state.PERFORMING_ACTION && !CutsceneCamera.ii.cam.enabled, cond);
     }
 
     [Fact]
@@ -109,6 +109,92 @@ public class ScriptTests
         Assert.True(Seen);
         Run("<ScreenShake(0.5,1,1)><Wait(0.5)>", () => !Near(cam.transform.position, s.mainCamera.transform.position));
         Assert.True(Seen);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    internal static T Thing<T>(string name, Vector3 at) where T : Component
+    {
+        GameObject go = ExampleScene.New(name, at);
+        go.AddComponent<BoxCollider2D>();
+        InteractiveObject io = go.AddComponent<InteractiveObject>();
+        T t = go.AddComponent<T>();
+        io.Reset(); io.UniqueName = name; io.UpdateDefaults(name);
+        return t;
+    }
+
+    [Fact]
+    public void RoomCommandsCutToTheNamedRoomWithAndWithoutAFade()
+    {
+        ExampleScene s = Scene();
+        GameObject hallObject = ExampleScene.New("Hall", new Vector3(40, 0, 0));
+        hallObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Hall", new Vector2(20, 10));
+        Room hall = hallObject.AddComponent<Room>();
+        hall.Reset();
+        Run("<CutTo(Hall)>");
+        Assert.Same(hall, s.roomManager.ActiveRoom);
+        Assert.Equal(40, s.mainCamera.transform.position.x);
+        Run("<CutToFading(Office,20)>", () => VELRALIX_CameraEffects.ii.fadeImage.color.a > 0.99f);
+        Assert.True(Seen);
+        Assert.Same(s.room, s.roomManager.ActiveRoom);
+        Assert.Equal(0, s.mainCamera.transform.position.x);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ActorCommandsSpeakWalkTurnMoveAnimateUnlockAndAct()
+    {
+        ExampleScene s = Scene();
+        NPC linda = Customer("Linda", new Vector3(2, -3, 0));
+        Openable door = Thing<Openable>("Door", new Vector3(-9, -3, 0));
+        door.State = OpenableStates.Locked;
+        door.gameObject.AddComponent<Lockable>();
+        door.gameObject.AddComponent<Examinable>().examineText = new[] { "A sturdy door." };
+        door.GetComponent<Examinable>().MoveActorBeforeAction = false;
+        Animator anim = s.lamp.gameObject.AddComponent<Animator>();
+        anim.Transitions["Glow"] = "Glowing"; anim.Transitions["Dim"] = "Off";
+        string script = "<Say(Linda,Hello,red)>\n<WalkTo(Linda,Lamp,-2)>\n<LookAt(Door,Linda)>\n<Animate(Lamp,Glow)>\n<Animate_w(Lamp,Dim,Off)>\n<Unlock(Door)>\n"
+            + "<MoveTo(Lamp,20,0.5,0.5)>\n<MoveFromTo(Lamp,20,0,0,0.25,0.5)>\n<ExecuteAction(Door,Examine)>";
+        bool red = false, glowed = false, centred = false;
+        List<string> said = Examine(s, () =>
+        {
+            red |= linda.speechTextUI.color == Color.red; glowed |= anim.CurrentState == "Glowing";
+            centred |= Near(s.lamp.transform.position, Vector3.zero);
+            return false;
+        }, new QuickScript { cutsceneScript = script });
+        Assert.Equal(new[] { "Linda: Hello", "Salesman: A sturdy door.", "Salesman: A lava lamp. Groovy." }, said);
+        Assert.True(red && glowed && centred);
+        Assert.True(Vector2.Distance(linda.transform.position, new Vector2(4, -3)) < 0.3f);
+        Assert.False(linda.FACINGRIGHT);
+        Assert.Equal("Off", anim.CurrentState);
+        Assert.Equal(OpenableStates.Closed, door.State);
+        Assert.True(Near(s.lamp.transform.position, new Vector2(-5, 0)));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void QuestCommandsAndTagsStartUpdateEndAndCreateQuests()
+    {
+        ExampleScene s = Scene();
+        ExampleScene.New("Quests").AddComponent<QuestManager>();
+        EngineHost.Step();
+        Quest sale = QuestManager.ii.GetQuest("FirstSale");
+        List<string> said = Run("<QuestStart(FirstSale)>\n<QuestUpdate(FirstSale,pitches,3)>\n<GetQuestStatus(FirstSale)>\n<Promo.active = yes>Promo on.\n<QuestEnd(FirstSale)>",
+            () => sale.State == k.Started && sale.Properties["pitches"].ToString() == "3");
+        Assert.True(Seen);
+        Assert.Equal(k.Completed, sale.State);
+        Assert.NotNull(QuestManager.ii.GetQuest("Promo"));
+        Assert.Equal(new[] { "Salesman: Promo on." }, said);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AWrongParameterCountOrAnUnknownActorDropsTheLine()
+    {
+        ExampleScene s = Scene();
+        List<string> said = Run("<FadeOut(1,2)>Dropped.\nNext.\n::Nobody::Hi.\n<Say(Nobody,Hi)>Dropped.\n<Say(Salesman)>Dropped.\nLast.");
+        Assert.Equal(new[] { "Salesman: Next.", "Salesman: Last." }, said);
+        Assert.Equal(2, EngineHost.Log.Count(l => l.Contains("Incorrect Number of parameters")));
+        Assert.Equal(2, EngineHost.Log.Count(l => l.Contains("No actor Nobody")));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
