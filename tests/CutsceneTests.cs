@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using VELRALIX;
+using VELRALIX.Cutscenes;
+using Xunit;
+
+public class CutsceneTests
+{
+    static T Step<T>(GameObject holder, Action<T> set) where T : CutsceneAction
+    {
+        T a = holder.AddComponent<T>();
+        set(a);
+        return a;
+    }
+
+    [Fact]
+    public void TalkingToAnActorPlaysItsCutsceneStepsOnce()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
+        linda.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        linda.canBeTalked = true;
+        linda.gameObject.AddComponent<InteractiveObject>().Reset();
+        Cutscene cutscene = ExampleScene.New("Cutscene", Vector3.zero, linda.transform).AddComponent<Cutscene>();
+        cutscene.triggerModule = TriggerModulesList.Talk;
+        cutscene.runOnce = true;
+        GameObject steps = ExampleScene.New("Steps", Vector3.zero, cutscene.transform);
+        Animator anim = s.lamp.gameObject.AddComponent<Animator>();
+        anim.ClipLengths["Wave"] = 0.5f;
+        CutsceneAction_AudioPlay audio = Step<CutsceneAction_AudioPlay>(steps, a => a.audioClip = AudioClip.Create("Hello", 1));
+        audio.audioSource = steps.AddComponent<AudioSource>();
+        cutscene.actions = new List<CutsceneAction>
+        {
+            Step<CutsceneAction_MoveTo>(steps, a => { a.actor = s.player; a.Destination = new Vector2(-2, -3); }),
+            Step<CutsceneAction_CombinedCutscene>(steps, c => c.combinedActions = new List<CutsceneAction>
+            {
+                Step<CutsceneAction_DebugLog>(steps, a => { a.debugText = "Short step"; a.waitTime = 0.2f; }),
+                Step<CutsceneAction_DebugLog>(steps, a => { a.debugText = "Long step"; a.waitTime = 3; }),
+                Step<CutsceneAction_CameraShake>(steps, a => { a.shakeTime = 0.05f; a.shakeAmount = 1; }),
+            }),
+            Step<CutsceneAction_CameraMoveTo>(steps, a => { a.To = s.lamp.transform; a.Speed = 2; }),
+            audio,
+            Step<CutsceneAction_Animate>(steps, a => a.animations = new List<CutsceneAnimation> { new CutsceneAnimation { animator = anim, stateName = "Wave" } }),
+        };
+        EngineHost.Step();
+        double combinedStarted = -1, combinedEnded = -1, audioStarted = -1, audioEnded = -1;
+        bool shook = false, panned = false, waved = false;
+        s.ClickAt(linda.transform.position);
+        s.ClickAction(ActorActions.Talk);
+        ScriptTests.Play(() => !s.state.CUTSCENE, () =>
+        {
+            if (combinedStarted < 0 && cutscene.actions[1].started) combinedStarted = Time.time;
+            if (combinedEnded < 0 && cutscene.actions[1].ended) combinedEnded = Time.time;
+            if (audioStarted < 0 && audio.started) audioStarted = Time.time;
+            if (audioEnded < 0 && audio.ended) audioEnded = Time.time;
+            Vector2 cam = CutsceneCamera.ii.transform.position;
+            shook |= combinedEnded < 0 && cam != Vector2.zero;
+            panned |= Vector2.Distance(cam, s.lamp.transform.position) < 0.1f;
+            waved |= anim.CurrentState == "Wave";
+            return false;
+        });
+        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
+        Assert.InRange(combinedEnded - combinedStarted, 3, 3.6);
+        Assert.InRange(audioEnded - audioStarted, 1, 1.2);
+        Assert.True(shook && panned && waved);
+        Assert.Contains("Short step", EngineHost.Log);
+        Assert.True(cutscene.HasRunOnce());
+        s.ClickAt(linda.transform.position);
+        s.ClickAction(ActorActions.Talk);
+        Assert.False(s.state.CUTSCENE);
+        Assert.Contains(EngineHost.Log, l => l.Contains("no dialog Component"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
