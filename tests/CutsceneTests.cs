@@ -74,4 +74,40 @@ public class CutsceneTests
         Assert.Contains(EngineHost.Log, l => l.Contains("no dialog Component"));
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // The inspector's buttons, pressed as the inspector calls them: on the cutscene and on a combined step.
+    static void Press(object target, string button, params object[] args) =>
+        target.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+
+    [Fact]
+    public void TheAddAndDeleteButtonsMakeAndRemoveStepComponents()
+    {
+        ExampleScene s = ExampleScene.Build();
+        Cutscene cutscene = ExampleScene.New("Cutscene").AddComponent<Cutscene>();
+        cutscene.actions = new List<CutsceneAction> { null, null };
+        Press(cutscene, "AddAction", null, 0);
+        Assert.Null(cutscene.actions[0]);
+        typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cutscene, List.CombinedCutscenes);
+        Press(cutscene, "AddAction", null, 0);
+        var combined = Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]);
+        GameObject holder = combined.gameObject;
+        Assert.Same(cutscene.transform, holder.transform.parent);
+        typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cutscene, List.DebugLog);
+        Press(cutscene, "AddAction", null, 0);
+        Assert.Same(combined, cutscene.actions[0]);
+        Press(cutscene, "AddAction", null, 1);
+        Assert.Same(holder, Assert.IsType<CutsceneAction_DebugLog>(cutscene.actions[1]).gameObject);
+        Press(cutscene, "ShowInHierarchy", List.None);
+        Assert.Equal(HideFlags.HideInHierarchy, holder.hideFlags);
+        Press(cutscene, "ShowInHierarchy", List.None);
+        Assert.Equal(HideFlags.None, holder.hideFlags);
+        Press(cutscene, "DeleteAction", cutscene.actions[1], 1);
+        Press(cutscene, "DeleteAction", cutscene.actions[0], 0);
+        Assert.Equal(new CutsceneAction[] { null, null }, cutscene.actions);
+        Assert.Null(cutscene.GetComponentInChildren<CutsceneAction>());
+        Assert.Empty(cutscene.transform.GetComponentsInChildren<Transform>().Where(t => t != cutscene.transform));
+        Press(cutscene, "DeleteAction", null, 1);
+        Assert.Single(cutscene.actions);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
