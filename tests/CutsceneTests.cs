@@ -105,9 +105,47 @@ public class CutsceneTests
         Press(cutscene, "DeleteAction", cutscene.actions[0], 0);
         Assert.Equal(new CutsceneAction[] { null, null }, cutscene.actions);
         Assert.Null(cutscene.GetComponentInChildren<CutsceneAction>());
-        Assert.Empty(cutscene.transform.GetComponentsInChildren<Transform>().Where(t => t != cutscene.transform));
+        Assert.Single(cutscene.transform.GetComponentsInChildren<Transform>());
         Press(cutscene, "DeleteAction", null, 1);
         Assert.Single(cutscene.actions);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ObjectAndQuestEventsRunFromAnActionsListsBeforeAndAfterIt()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        ExampleScene.New("Quests").AddComponent<QuestManager>();
+        Openable door = ScriptTests.Thing<Openable>("Door", new Vector3(-9, -3, 0));
+        door.State = OpenableStates.Locked;
+        door.gameObject.AddComponent<Lockable>();
+        GameObject box = ExampleScene.New("Box"), target = ExampleScene.New("Target", new Vector3(3, 2, 0));
+        SpriteRenderer lampSprite = s.lamp.GetComponent<SpriteRenderer>();
+        lampSprite.enabled = false;
+        Animator anim = s.lamp.gameObject.AddComponent<Animator>();
+        anim.Transitions["Glow"] = "Glowing";
+        s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new PlayerSay { message = "Done." } };
+        List<string> said = ScriptTests.Examine(s, null,
+            new GameObjectVisibility { gameObject = box, enable = false },
+            new SpriteRendererVisibility { spriteRenderer = lampSprite, enable = true },
+            new MoveGameObjectTo { gameObject = box, endPosition = target.transform, movementSpeed = 5 },
+            new ActorVisibility { hideBody = true, zoom = 2 },
+            new Unlock { baseObject = door.GetComponent<InteractiveObject>() },
+            new Animate { animator = anim, trigger = "Glow", waitEnd = true, endingState = "Glowing" },
+            new QuestStart { quest = "FirstSale" },
+            new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
+            new QuestEnd { quest = "FirstSale" });
+        Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
+        Assert.False(box.activeSelf);
+        Assert.True(lampSprite.enabled);
+        Assert.Equal(new Vector3(3, 2, 0), box.transform.position);
+        Assert.False(s.player.bodySpriteRenderer.enabled);
+        Assert.Equal(2, Mathf.Abs(s.player.transform.localScale.x));
+        Assert.Equal(OpenableStates.Closed, door.State);
+        Assert.Equal("Glowing", anim.CurrentState);
+        Quest sale = QuestManager.ii.GetQuest("FirstSale");
+        Assert.Equal(k.Completed, sale.State);
+        Assert.Equal("3", sale.Properties["pitches"].ToString());
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -110,6 +110,7 @@ namespace VELRALIX {
                 actor.gameObject.transform.localScale = actor.gameObject.transform.localScale * zoom;
             } 
             
+            isDone = true;
             yield return new WaitForSeconds(0.01f);            
         }
     }
@@ -153,6 +154,7 @@ namespace VELRALIX {
             // A trigger stays set until a transition consumes it, so it is cleared here to keep an
             // unused trigger from firing a later transition.
             animator.ResetTrigger(trigger);
+            isDone = true;
         }
     }
 

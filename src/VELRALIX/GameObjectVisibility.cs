@@ -21,6 +21,7 @@ namespace VELRALIX
 		public override IEnumerator IExecute()
 		{
 			gameObject.SetActive(enable);
+			isDone = true;
 			yield return new WaitForSeconds(0.01f);
 		}
 		

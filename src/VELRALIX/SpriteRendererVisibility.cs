@@ -21,6 +21,7 @@ namespace VELRALIX
 		public override IEnumerator IExecute()
 		{
 			spriteRenderer.enabled = enable;
+			isDone = true;
 			yield return new WaitForSeconds(0.01f);
 		}
 		
