@@ -148,4 +148,55 @@ public class CutsceneTests
         Assert.Equal("3", sale.Properties["pitches"].ToString());
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void SpeechAndFlowEventsRunFromACinematicRoom()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
+        InteractiveObject door = ScriptTests.Thing<InteractiveObject>("Door", new Vector3(-9, -3, 0));
+        CinematicRoom cinema = ScriptTests.Thing<CinematicRoom>("Screen", new Vector3(0, 3, 0));
+        cinema.MoveActorBeforeAction = false;
+        GameObject spot = ExampleScene.New("Spot", new Vector3(5, -3, 0));
+        cinema.onLoadEvents = new List<GameEvent>
+        {
+            new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 1 }, new ActorSay { actor = linda, message = "Hi." } } },
+            new MoveToTransform { actor = linda, _transform = spot.transform },
+            new LookAt { actor = linda, obj = door },
+            new Empty(),
+            new CutScene { Actions = new List<CutSceneAction> { new VELRALIX.Cutscenes.Actions.Say { actor = linda, speech = "Buy it." }, new VELRALIX.Cutscenes.Actions.Say { speech = "Sure." } } },
+            new CutSceneScript(),
+        };
+        EngineHost.Step();
+        cinema.Execute();
+        List<string> said = ScriptTests.Play(() => cinema.onLoadEvents[5].isDone);
+        Assert.Equal(new[] { "Linda: Hi.", "Linda: Buy it.", "Salesman: Sure.", "Salesman: I can't do much without a customer." }, said);
+        Assert.True(Vector2.Distance(linda.transform.position, spot.transform.position) < 0.3f);
+        Assert.False(linda.FACINGRIGHT);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void APitchWalksTheSalesmanAndTheCustomerToTheObjectAndLoadsHerDialogue()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
+        VELRALIX_Dialogue dialogue = linda.gameObject.AddComponent<VELRALIX_Dialogue>();
+        TextAsset text = new TextAsset(System.IO.File.ReadAllText(AppContext.BaseDirectory + "Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
+        ExampleScene.New("Bug").AddComponent<bug>().txt = new[] { text };
+        s.state.CurrentCustormer = linda;
+        Examinable boombox = ScriptTests.Thing<Examinable>("Boombox", new Vector3(6, -2, 0));
+        boombox.examineText = new[] { "A boombox." };
+        boombox.MoveActorBeforeAction = false;
+        boombox.beforeActionEvents = new List<GameEvent> { new CutSceneScript() };
+        EngineHost.Step();
+        boombox.Execute();
+        List<string> said = ScriptTests.Play(() => boombox.beforeActionEvents[0].isDone);
+        Assert.Single(said);
+        Assert.Same(text, dialogue.DialogueText);
+        Assert.True(linda.canBeTalked);
+        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(5, -2)) < 0.3f);
+        Assert.True(Vector2.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
