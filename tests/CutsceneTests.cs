@@ -199,4 +199,52 @@ public class CutsceneTests
         Assert.True(Vector2.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void CameraAndRoomEventsRunFromRoomExitAndActionLists()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        GameObject hallObject = ExampleScene.New("Hall", new Vector3(40, 0, 0));
+        hallObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Hall", new Vector2(20, 10));
+        Room hall = hallObject.AddComponent<Room>();
+        hall.Reset();
+        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", new Vector3(36, -1, 0)), plant = ScriptTests.Thing<InteractiveObject>("Plant", new Vector3(44, -1, 0));
+        vase.gameObject.AddComponent<SpriteRenderer>().sprite = plant.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Pot", new Vector2(1, 2));
+        Exit officeDoor = ScriptTests.Thing<Exit>("OfficeDoor", new Vector3(-8, -3, 0)), hallDoor = ScriptTests.Thing<Exit>("HallDoor", new Vector3(32, -3, 0));
+        officeDoor.room = s.room; hallDoor.room = hall; officeDoor.targetExit = hallDoor; officeDoor.MoveActorBeforeAction = false;
+        PlayerSay entered = new PlayerSay { message = "Through the door." };
+        hallDoor.onEntryEvents = new List<GameEvent> { entered };
+        hall.OnLoadEvents = new List<GameEvent> { new PlayerSay { message = "The hall." } };
+        hall.OnLoadEventsOnce = new List<GameEvent>
+        {
+            new FadeOut { fadeTime = 20 }, new FadeIn { fadeTime = 20 }, new CloseOn { baseObject = vase, margin = 0.5f },
+            new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new PanTo { baseObject = plant, speed = 5 },
+            new CameraMove { to = vase, Speed = 5 }, new PanCloseOn { baseObject = plant, speed = 5, margin = 1 },
+            new Zoom { speed = 0.2f, time = 0.05f, waitEnd = true }, new ScreenShake { shakeTime = 0.05f, shakeAmount = 1, waitEnd = true }, new DefaultCamera(),
+        };
+        bool faded = false, closeOn = false, closeOnW = false, panTo = false, moved = false, panClose = false, zoomed = false, shook = false, reset = false;
+        Camera cam = CutsceneCamera.ii.cam;
+        List<string> said = ScriptTests.Examine(s, () =>
+        {
+            float size = cam.orthographicSize;
+            bool atVase = Vector2.Distance(cam.transform.position, vase.transform.position) < 0.05f, atPlant = Vector2.Distance(cam.transform.position, plant.transform.position) < 0.05f;
+            faded |= VELRALIX_CameraEffects.ii.fadeImage.color.a > 0.99f;
+            closeOn |= size == 1.5f;
+            closeOnW |= closeOn && atVase && size == 1;
+            panTo |= closeOnW && atPlant && size == 1;
+            moved |= panTo && atVase;
+            panClose |= moved && atPlant && Mathf.Abs(size - 2) < 0.05f;
+            zoomed |= panClose && atPlant && size < 1.3f;
+            shook |= zoomed && !atPlant && size < 1.3f;
+            reset |= shook && size == 5;
+            return false;
+        }, new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = officeDoor });
+        ScriptTests.Play(() => entered.isDone);
+        Assert.True(faded && closeOn && closeOnW && panTo && moved && panClose && zoomed && shook && reset);
+        Assert.Equal(2, said.Count(l => l == "Salesman: The hall."));
+        Assert.Same(hall, s.roomManager.ActiveRoom);
+        Assert.Same(hall, s.player.CurrentRoom);
+        Assert.Empty(hall.OnLoadEventsOnce);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }

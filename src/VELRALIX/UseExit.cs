@@ -30,6 +30,7 @@ namespace VELRALIX
 			}else{
 				Debug.LogWarning("[MoveToRoom] Event error, make sure you specified a target exit");
 			}
+			isDone = true;
 			yield return new WaitForSeconds(0.01f);
 		}
 	}
