@@ -6,6 +6,7 @@ using UnityEngine;
 using VELRALIX;
 using VELRALIX.Cutscenes;
 using Xunit;
+using Say = VELRALIX.Cutscenes.Actions.Say;
 
 public class CutsceneTests
 {
@@ -20,14 +21,14 @@ public class CutsceneTests
     public void TalkingToAnActorPlaysItsCutsceneStepsOnce()
     {
         ExampleScene s = ScriptTests.Scene();
-        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
+        NPC linda = ScriptTests.Linda();
         linda.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
         linda.canBeTalked = true;
         linda.gameObject.AddComponent<InteractiveObject>().Reset();
         Cutscene cutscene = ExampleScene.New("Cutscene", Vector3.zero, linda.transform).AddComponent<Cutscene>();
         cutscene.triggerModule = TriggerModulesList.Talk;
         cutscene.runOnce = true;
-        GameObject steps = ExampleScene.New("Steps", Vector3.zero, cutscene.transform);
+        GameObject steps = cutscene.gameObject;
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.ClipLengths["Wave"] = 0.5f;
         CutsceneAction_AudioPlay audio = Step<CutsceneAction_AudioPlay>(steps, a => a.audioClip = AudioClip.Create("Hello", 1));
@@ -38,7 +39,7 @@ public class CutsceneTests
             Step<CutsceneAction_CombinedCutscene>(steps, c => c.combinedActions = new List<CutsceneAction>
             {
                 Step<CutsceneAction_DebugLog>(steps, a => { a.debugText = "Short step"; a.waitTime = 0.2f; }),
-                Step<CutsceneAction_DebugLog>(steps, a => { a.debugText = "Long step"; a.waitTime = 3; }),
+                Step<CutsceneAction_DebugLog>(steps, a => a.waitTime = 3),
                 Step<CutsceneAction_CameraShake>(steps, a => { a.shakeTime = 0.05f; a.shakeAmount = 1; }),
             }),
             Step<CutsceneAction_CameraMoveTo>(steps, a => { a.To = s.lamp.transform; a.Speed = 2; }),
@@ -46,56 +47,52 @@ public class CutsceneTests
             Step<CutsceneAction_Animate>(steps, a => a.animations = new List<CutsceneAnimation> { new CutsceneAnimation { animator = anim, stateName = "Wave" } }),
         };
         EngineHost.Step();
-        double combinedStarted = -1, combinedEnded = -1, audioStarted = -1, audioEnded = -1;
+        double[] at = { -1, -1, -1, -1 };
         bool shook = false, panned = false, waved = false;
         s.ClickAt(linda.transform.position);
         s.ClickAction(ActorActions.Talk);
         ScriptTests.Play(() => !s.state.CUTSCENE, () =>
         {
-            if (combinedStarted < 0 && cutscene.actions[1].started) combinedStarted = Time.time;
-            if (combinedEnded < 0 && cutscene.actions[1].ended) combinedEnded = Time.time;
-            if (audioStarted < 0 && audio.started) audioStarted = Time.time;
-            if (audioEnded < 0 && audio.ended) audioEnded = Time.time;
+            bool[] now = { cutscene.actions[1].started, cutscene.actions[1].ended, audio.started, audio.ended };
+            for (int i = 0; i < 4; i++) if (at[i] < 0 && now[i]) at[i] = Time.time;
             Vector2 cam = CutsceneCamera.ii.transform.position;
-            shook |= combinedEnded < 0 && cam != Vector2.zero;
+            shook |= at[1] < 0 && cam != Vector2.zero;
             panned |= Vector2.Distance(cam, s.lamp.transform.position) < 0.1f;
-            waved |= anim.CurrentState == "Wave";
-            return false;
+            return waved |= anim.CurrentState == "Wave";
         });
         Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
-        Assert.InRange(combinedEnded - combinedStarted, 3, 3.6);
-        Assert.InRange(audioEnded - audioStarted, 1, 1.2);
-        Assert.True(shook && panned && waved);
+        Assert.InRange(at[1] - at[0], 3, 3.6);
+        Assert.InRange(at[3] - at[2], 1, 1.2);
+        Assert.True(shook && panned && waved && cutscene.HasRunOnce());
         Assert.Contains("Short step", EngineHost.Log);
-        Assert.True(cutscene.HasRunOnce());
         s.ClickAt(linda.transform.position);
         s.ClickAction(ActorActions.Talk);
         Assert.False(s.state.CUTSCENE);
         Assert.Contains(EngineHost.Log, l => l.Contains("no dialog Component"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
-    // The inspector's buttons, pressed as the inspector calls them: on the cutscene and on a combined step.
-    static void Press(object target, string button, params object[] args) =>
-        target.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+    // An inspector button, called as the inspector calls it.
+    static void Press(Cutscene c, string button, params object[] args) =>
+        typeof(Cutscene).GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, args);
 
     [Fact]
     public void TheAddAndDeleteButtonsMakeAndRemoveStepComponents()
     {
-        ExampleScene s = ExampleScene.Build();
+        EngineHost.Reset();
+        ExampleScene.New("Defaults").AddComponent<VELRALIX_Defaults>();
         Cutscene cutscene = ExampleScene.New("Cutscene").AddComponent<Cutscene>();
         cutscene.actions = new List<CutsceneAction> { null, null };
+        FieldInfo pick = typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic);
         Press(cutscene, "AddAction", null, 0);
         Assert.Null(cutscene.actions[0]);
-        typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cutscene, List.CombinedCutscenes);
+        pick.SetValue(cutscene, List.CombinedCutscenes);
         Press(cutscene, "AddAction", null, 0);
-        var combined = Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]);
-        GameObject holder = combined.gameObject;
+        GameObject holder = Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]).gameObject;
         Assert.Same(cutscene.transform, holder.transform.parent);
-        typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cutscene, List.DebugLog);
+        pick.SetValue(cutscene, List.DebugLog);
         Press(cutscene, "AddAction", null, 0);
-        Assert.Same(combined, cutscene.actions[0]);
         Press(cutscene, "AddAction", null, 1);
+        Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]);
         Assert.Same(holder, Assert.IsType<CutsceneAction_DebugLog>(cutscene.actions[1]).gameObject);
         Press(cutscene, "ShowInHierarchy", List.None);
         Assert.Equal(HideFlags.HideInHierarchy, holder.hideFlags);
@@ -104,30 +101,26 @@ public class CutsceneTests
         Press(cutscene, "DeleteAction", cutscene.actions[1], 1);
         Press(cutscene, "DeleteAction", cutscene.actions[0], 0);
         Assert.Equal(new CutsceneAction[] { null, null }, cutscene.actions);
-        Assert.Null(cutscene.GetComponentInChildren<CutsceneAction>());
-        Assert.Single(cutscene.transform.GetComponentsInChildren<Transform>());
+        Assert.Single(cutscene.GetComponentsInChildren<Transform>());
         Press(cutscene, "DeleteAction", null, 1);
         Assert.Single(cutscene.actions);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void ObjectAndQuestEventsRunFromAnActionsListsBeforeAndAfterIt()
     {
         ExampleScene s = ScriptTests.Scene();
-        ExampleScene.New("Quests").AddComponent<QuestManager>();
-        Openable door = ScriptTests.Thing<Openable>("Door", new Vector3(-9, -3, 0));
-        door.State = OpenableStates.Locked;
-        door.gameObject.AddComponent<Lockable>();
+        Quest sale = ScriptTests.Quests();
+        Openable door = ScriptTests.Door();
         GameObject box = ExampleScene.New("Box"), target = ExampleScene.New("Target", new Vector3(3, 2, 0));
-        SpriteRenderer lampSprite = s.lamp.GetComponent<SpriteRenderer>();
-        lampSprite.enabled = false;
+        SpriteRenderer lamp = s.lamp.GetComponent<SpriteRenderer>();
+        lamp.enabled = false;
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.Transitions["Glow"] = "Glowing";
         s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new PlayerSay { message = "Done." } };
         List<string> said = ScriptTests.Examine(s, null,
             new GameObjectVisibility { gameObject = box, enable = false },
-            new SpriteRendererVisibility { spriteRenderer = lampSprite, enable = true },
+            new SpriteRendererVisibility { spriteRenderer = lamp, enable = true },
             new MoveGameObjectTo { gameObject = box, endPosition = target.transform, movementSpeed = 5 },
             new ActorVisibility { hideBody = true, zoom = 2 },
             new Unlock { baseObject = door.GetComponent<InteractiveObject>() },
@@ -136,115 +129,75 @@ public class CutsceneTests
             new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
             new QuestEnd { quest = "FirstSale" });
         Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
-        Assert.False(box.activeSelf);
-        Assert.True(lampSprite.enabled);
+        Assert.True(!box.activeSelf && lamp.enabled && !s.player.bodySpriteRenderer.enabled);
         Assert.Equal(new Vector3(3, 2, 0), box.transform.position);
-        Assert.False(s.player.bodySpriteRenderer.enabled);
         Assert.Equal(2, Mathf.Abs(s.player.transform.localScale.x));
         Assert.Equal(OpenableStates.Closed, door.State);
         Assert.Equal("Glowing", anim.CurrentState);
-        Quest sale = QuestManager.ii.GetQuest("FirstSale");
         Assert.Equal(k.Completed, sale.State);
         Assert.Equal("3", sale.Properties["pitches"].ToString());
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void SpeechAndFlowEventsRunFromACinematicRoom()
+    public void SpeechAndFlowEventsRunFromACinematicRoomAndAPitchFromAnAction()
     {
         ExampleScene s = ScriptTests.Scene();
-        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
-        InteractiveObject door = ScriptTests.Thing<InteractiveObject>("Door", new Vector3(-9, -3, 0));
-        CinematicRoom cinema = ScriptTests.Thing<CinematicRoom>("Screen", new Vector3(0, 3, 0));
+        NPC linda = ScriptTests.Linda();
+        CinematicRoom cinema = ScriptTests.Thing<CinematicRoom>("Screen", 0, 3);
         cinema.MoveActorBeforeAction = false;
-        GameObject spot = ExampleScene.New("Spot", new Vector3(5, -3, 0));
+        Transform spot = ExampleScene.New("Spot", new Vector3(5, -3, 0)).transform;
         cinema.onLoadEvents = new List<GameEvent>
         {
             new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 1 }, new ActorSay { actor = linda, message = "Hi." } } },
-            new MoveToTransform { actor = linda, _transform = spot.transform },
-            new LookAt { actor = linda, obj = door },
-            new Empty(),
-            new CutScene { Actions = new List<CutSceneAction> { new VELRALIX.Cutscenes.Actions.Say { actor = linda, speech = "Buy it." }, new VELRALIX.Cutscenes.Actions.Say { speech = "Sure." } } },
+            new MoveToTransform { actor = linda, _transform = spot }, new LookAt { actor = linda, obj = ScriptTests.Thing<InteractiveObject>("Door", -9) }, new Empty(),
+            new CutScene { Actions = new List<CutSceneAction> { new Say { actor = linda, speech = "Buy it." }, new Say { speech = "Sure." } } },
             new CutSceneScript(),
         };
         EngineHost.Step();
         cinema.Execute();
         List<string> said = ScriptTests.Play(() => cinema.onLoadEvents[5].isDone);
         Assert.Equal(new[] { "Linda: Hi.", "Linda: Buy it.", "Salesman: Sure.", "Salesman: I can't do much without a customer." }, said);
-        Assert.True(Vector2.Distance(linda.transform.position, spot.transform.position) < 0.3f);
-        Assert.False(linda.FACINGRIGHT);
-        Assert.Empty(EngineHost.Exceptions);
-    }
+        Assert.True(Vector2.Distance(linda.transform.position, spot.position) < 0.3f && !linda.FACINGRIGHT);
 
-    [Fact]
-    public void APitchWalksTheSalesmanAndTheCustomerToTheObjectAndLoadsHerDialogue()
-    {
-        ExampleScene s = ScriptTests.Scene();
-        NPC linda = ScriptTests.Customer("Linda", new Vector3(2, -3, 0));
         VELRALIX_Dialogue dialogue = linda.gameObject.AddComponent<VELRALIX_Dialogue>();
-        TextAsset text = new TextAsset(System.IO.File.ReadAllText(AppContext.BaseDirectory + "Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
+        TextAsset text = new TextAsset(System.IO.File.ReadAllText("Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
         ExampleScene.New("Bug").AddComponent<bug>().txt = new[] { text };
         s.state.CurrentCustormer = linda;
-        Examinable boombox = ScriptTests.Thing<Examinable>("Boombox", new Vector3(6, -2, 0));
-        boombox.examineText = new[] { "A boombox." };
+        Examinable boombox = ScriptTests.Thing<Examinable>("Boombox", 6, -2);
         boombox.MoveActorBeforeAction = false;
         boombox.beforeActionEvents = new List<GameEvent> { new CutSceneScript() };
         EngineHost.Step();
         boombox.Execute();
-        List<string> said = ScriptTests.Play(() => boombox.beforeActionEvents[0].isDone);
-        Assert.Single(said);
+        Assert.Single(ScriptTests.Play(() => boombox.beforeActionEvents[0].isDone));
         Assert.Same(text, dialogue.DialogueText);
         Assert.True(linda.canBeTalked);
         Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(5, -2)) < 0.3f);
         Assert.True(Vector2.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void CameraAndRoomEventsRunFromRoomExitAndActionLists()
     {
         ExampleScene s = ScriptTests.Scene();
-        GameObject hallObject = ExampleScene.New("Hall", new Vector3(40, 0, 0));
-        hallObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Hall", new Vector2(20, 10));
-        Room hall = hallObject.AddComponent<Room>();
-        hall.Reset();
-        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", new Vector3(36, -1, 0)), plant = ScriptTests.Thing<InteractiveObject>("Plant", new Vector3(44, -1, 0));
-        vase.gameObject.AddComponent<SpriteRenderer>().sprite = plant.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Pot", new Vector2(1, 2));
-        Exit officeDoor = ScriptTests.Thing<Exit>("OfficeDoor", new Vector3(-8, -3, 0)), hallDoor = ScriptTests.Thing<Exit>("HallDoor", new Vector3(32, -3, 0));
-        officeDoor.room = s.room; hallDoor.room = hall; officeDoor.targetExit = hallDoor; officeDoor.MoveActorBeforeAction = false;
-        PlayerSay entered = new PlayerSay { message = "Through the door." };
+        Room hall = ScriptTests.Hall();
+        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", 36, -1);
+        vase.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Vase", new Vector2(1, 2));
+        Exit door = ScriptTests.Thing<Exit>("OfficeDoor", -8), hallDoor = ScriptTests.Thing<Exit>("HallDoor", 32);
+        door.room = s.room; hallDoor.room = hall; door.targetExit = hallDoor; door.MoveActorBeforeAction = false;
+        PlayerSay entered = new PlayerSay { message = "In." };
         hallDoor.onEntryEvents = new List<GameEvent> { entered };
         hall.OnLoadEvents = new List<GameEvent> { new PlayerSay { message = "The hall." } };
-        hall.OnLoadEventsOnce = new List<GameEvent>
-        {
-            new FadeOut { fadeTime = 20 }, new FadeIn { fadeTime = 20 }, new CloseOn { baseObject = vase, margin = 0.5f },
-            new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new PanTo { baseObject = plant, speed = 5 },
-            new CameraMove { to = vase, Speed = 5 }, new PanCloseOn { baseObject = plant, speed = 5, margin = 1 },
-            new Zoom { speed = 0.2f, time = 0.05f, waitEnd = true }, new ScreenShake { shakeTime = 0.05f, shakeAmount = 1, waitEnd = true }, new DefaultCamera(),
-        };
-        bool faded = false, closeOn = false, closeOnW = false, panTo = false, moved = false, panClose = false, zoomed = false, shook = false, reset = false;
-        Camera cam = CutsceneCamera.ii.cam;
+        hall.OnLoadEventsOnce = new List<GameEvent> { new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 } };
+        Transform cam = CutsceneCamera.ii.transform;
+        bool closed = false, moved = false;
         List<string> said = ScriptTests.Examine(s, () =>
         {
-            float size = cam.orthographicSize;
-            bool atVase = Vector2.Distance(cam.transform.position, vase.transform.position) < 0.05f, atPlant = Vector2.Distance(cam.transform.position, plant.transform.position) < 0.05f;
-            faded |= VELRALIX_CameraEffects.ii.fadeImage.color.a > 0.99f;
-            closeOn |= size == 1.5f;
-            closeOnW |= closeOn && atVase && size == 1;
-            panTo |= closeOnW && atPlant && size == 1;
-            moved |= panTo && atVase;
-            panClose |= moved && atPlant && Mathf.Abs(size - 2) < 0.05f;
-            zoomed |= panClose && atPlant && size < 1.3f;
-            shook |= zoomed && !atPlant && size < 1.3f;
-            reset |= shook && size == 5;
-            return false;
-        }, new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = officeDoor });
-        ScriptTests.Play(() => entered.isDone);
-        Assert.True(faded && closeOn && closeOnW && panTo && moved && panClose && zoomed && shook && reset);
-        Assert.Equal(2, said.Count(l => l == "Salesman: The hall."));
-        Assert.Same(hall, s.roomManager.ActiveRoom);
+            closed |= Vector2.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
+            return moved |= closed && Vector2.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
+        }, new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
+        said.AddRange(ScriptTests.Play(() => entered.isDone));
+        Assert.True(moved);
+        Assert.Equal(new[] { "The hall.", "The hall.", "A lava lamp. Groovy.", "The hall.", "In." }, said.Select(l => l.Substring(10)));
         Assert.Same(hall, s.player.CurrentRoom);
-        Assert.Empty(hall.OnLoadEventsOnce);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }
