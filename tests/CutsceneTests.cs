@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using VELRALIX;
+using VELRALIX.Cutscenes;
+using Xunit;
+using Say = VELRALIX.Cutscenes.Actions.Say;
+
+public class CutsceneTests
+{
+    static T Step<T>(GameObject holder, Action<T> set) where T : CutsceneAction
+    {
+        T a = holder.AddComponent<T>();
+        set(a);
+        return a;
+    }
+
+    [Fact]
+    public void TalkingToAnActorPlaysItsCutsceneStepsOnce()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        NPC linda = ScriptTests.Linda();
+        linda.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        linda.canBeTalked = true;
+        linda.gameObject.AddComponent<InteractiveObject>().Reset();
+        Cutscene cutscene = ExampleScene.New("Cutscene", Vector3.zero, linda.transform).AddComponent<Cutscene>();
+        cutscene.triggerModule = TriggerModulesList.Talk;
+        cutscene.runOnce = true;
+        GameObject steps = cutscene.gameObject;
+        Animator anim = s.lamp.gameObject.AddComponent<Animator>();
+        anim.ClipLengths["Wave"] = 0.5f;
+        CutsceneAction_AudioPlay audio = Step<CutsceneAction_AudioPlay>(steps, a => a.audioClip = AudioClip.Create("Hello", 1));
+        audio.audioSource = steps.AddComponent<AudioSource>();
+        cutscene.actions = new List<CutsceneAction>
+        {
+            Step<CutsceneAction_MoveTo>(steps, a => { a.actor = s.player; a.Destination = new Vector2(-2, -3); }),
+            Step<CutsceneAction_CombinedCutscene>(steps, c => c.combinedActions = new List<CutsceneAction>
+            {
+                Step<CutsceneAction_DebugLog>(steps, a => { a.debugText = "Short step"; a.waitTime = 0.2f; }),
+                Step<CutsceneAction_DebugLog>(steps, a => a.waitTime = 3),
+                Step<CutsceneAction_CameraShake>(steps, a => { a.shakeTime = 0.05f; a.shakeAmount = 1; }),
+            }),
+            Step<CutsceneAction_CameraMoveTo>(steps, a => { a.To = s.lamp.transform; a.Speed = 2; }),
+            audio,
+            Step<CutsceneAction_Animate>(steps, a => a.animations = new List<CutsceneAnimation> { new CutsceneAnimation { animator = anim, stateName = "Wave" } }),
+        };
+        EngineHost.Step();
+        double[] at = { -1, -1, -1, -1 };
+        bool shook = false, panned = false, waved = false;
+        s.ClickAt(linda.transform.position);
+        s.ClickAction(ActorActions.Talk);
+        ScriptTests.Play(() => !s.state.CUTSCENE, () =>
+        {
+            bool[] now = { cutscene.actions[1].started, cutscene.actions[1].ended, audio.started, audio.ended };
+            for (int i = 0; i < 4; i++) if (at[i] < 0 && now[i]) at[i] = Time.time;
+            Vector2 cam = CutsceneCamera.ii.transform.position;
+            shook |= at[1] < 0 && cam != Vector2.zero;
+            panned |= Vector2.Distance(cam, s.lamp.transform.position) < 0.1f;
+            return waved |= anim.CurrentState == "Wave";
+        });
+        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
+        Assert.InRange(at[1] - at[0], 3, 3.6);
+        Assert.InRange(at[3] - at[2], 1, 1.2);
+        Assert.True(shook && panned && waved && cutscene.HasRunOnce());
+        Assert.Contains("Short step", EngineHost.Log);
+        s.ClickAt(linda.transform.position);
+        s.ClickAction(ActorActions.Talk);
+        Assert.False(s.state.CUTSCENE);
+        Assert.Contains(EngineHost.Log, l => l.Contains("no dialog Component"));
+    }
+
+    // An inspector button, called as the inspector calls it.
+    static void Press(Cutscene c, string button, params object[] args) =>
+        typeof(Cutscene).GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, args);
+
+    [Fact]
+    public void TheAddAndDeleteButtonsMakeAndRemoveStepComponents()
+    {
+        EngineHost.Reset();
+        ExampleScene.New("Defaults").AddComponent<VELRALIX_Defaults>();
+        Cutscene cutscene = ExampleScene.New("Cutscene").AddComponent<Cutscene>();
+        cutscene.actions = new List<CutsceneAction> { null, null };
+        FieldInfo pick = typeof(Cutscene).GetField("actionToAdd", BindingFlags.Instance | BindingFlags.NonPublic);
+        Press(cutscene, "AddAction", null, 0);
+        Assert.Null(cutscene.actions[0]);
+        pick.SetValue(cutscene, List.CombinedCutscenes);
+        Press(cutscene, "AddAction", null, 0);
+        GameObject holder = Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]).gameObject;
+        Assert.Same(cutscene.transform, holder.transform.parent);
+        pick.SetValue(cutscene, List.DebugLog);
+        Press(cutscene, "AddAction", null, 0);
+        Press(cutscene, "AddAction", null, 1);
+        Assert.IsType<CutsceneAction_CombinedCutscene>(cutscene.actions[0]);
+        Assert.Same(holder, Assert.IsType<CutsceneAction_DebugLog>(cutscene.actions[1]).gameObject);
+        Press(cutscene, "ShowInHierarchy", List.None);
+        Assert.Equal(HideFlags.HideInHierarchy, holder.hideFlags);
+        Press(cutscene, "ShowInHierarchy", List.None);
+        Assert.Equal(HideFlags.None, holder.hideFlags);
+        Press(cutscene, "DeleteAction", cutscene.actions[1], 1);
+        Press(cutscene, "DeleteAction", cutscene.actions[0], 0);
+        Assert.Equal(new CutsceneAction[] { null, null }, cutscene.actions);
+        Assert.Single(cutscene.GetComponentsInChildren<Transform>());
+        Press(cutscene, "DeleteAction", null, 1);
+        Assert.Single(cutscene.actions);
+    }
+
+    [Fact]
+    public void ObjectAndQuestEventsRunFromAnActionsListsBeforeAndAfterIt()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        Quest sale = ScriptTests.Quests();
+        Openable door = ScriptTests.Door();
+        GameObject box = ExampleScene.New("Box"), target = ExampleScene.New("Target", new Vector3(3, 2, 0));
+        SpriteRenderer lamp = s.lamp.GetComponent<SpriteRenderer>();
+        lamp.enabled = false;
+        Animator anim = s.lamp.gameObject.AddComponent<Animator>();
+        anim.Transitions["Glow"] = "Glowing";
+        s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new PlayerSay { message = "Done." } };
+        List<string> said = ScriptTests.Examine(s, null,
+            new GameObjectVisibility { gameObject = box, enable = false },
+            new SpriteRendererVisibility { spriteRenderer = lamp, enable = true },
+            new MoveGameObjectTo { gameObject = box, endPosition = target.transform, movementSpeed = 5 },
+            new ActorVisibility { hideBody = true, zoom = 2 },
+            new Unlock { baseObject = door.GetComponent<InteractiveObject>() },
+            new Animate { animator = anim, trigger = "Glow", waitEnd = true, endingState = "Glowing" },
+            new QuestStart { quest = "FirstSale" },
+            new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
+            new QuestEnd { quest = "FirstSale" });
+        Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
+        Assert.True(!box.activeSelf && lamp.enabled && !s.player.bodySpriteRenderer.enabled);
+        Assert.Equal(new Vector3(3, 2, 0), box.transform.position);
+        Assert.Equal(2, Mathf.Abs(s.player.transform.localScale.x));
+        Assert.Equal(OpenableStates.Closed, door.State);
+        Assert.Equal("Glowing", anim.CurrentState);
+        Assert.Equal(k.Completed, sale.State);
+        Assert.Equal("3", sale.Properties["pitches"].ToString());
+    }
+
+    [Fact]
+    public void SpeechAndFlowEventsRunFromACinematicRoomAndAPitchFromAnAction()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        NPC linda = ScriptTests.Linda();
+        CinematicRoom cinema = ScriptTests.Thing<CinematicRoom>("Screen", 0, 3);
+        cinema.MoveActorBeforeAction = false;
+        Transform spot = ExampleScene.New("Spot", new Vector3(5, -3, 0)).transform;
+        cinema.onLoadEvents = new List<GameEvent>
+        {
+            new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 1 }, new ActorSay { actor = linda, message = "Hi." } } },
+            new MoveToTransform { actor = linda, _transform = spot }, new LookAt { actor = linda, obj = ScriptTests.Thing<InteractiveObject>("Door", -9) }, new Empty(),
+            new CutScene { Actions = new List<CutSceneAction> { new Say { actor = linda, speech = "Buy it." }, new Say { speech = "Sure." } } },
+            new CutSceneScript(),
+        };
+        EngineHost.Step();
+        cinema.Execute();
+        List<string> said = ScriptTests.Play(() => cinema.onLoadEvents[5].isDone);
+        Assert.Equal(new[] { "Linda: Hi.", "Linda: Buy it.", "Salesman: Sure.", "Salesman: I can't do much without a customer." }, said);
+        Assert.True(Vector2.Distance(linda.transform.position, spot.position) < 0.3f && !linda.FACINGRIGHT);
+
+        VELRALIX_Dialogue dialogue = linda.gameObject.AddComponent<VELRALIX_Dialogue>();
+        TextAsset text = new TextAsset(System.IO.File.ReadAllText("Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
+        ExampleScene.New("Bug").AddComponent<bug>().txt = new[] { text };
+        s.state.CurrentCustormer = linda;
+        Examinable boombox = ScriptTests.Thing<Examinable>("Boombox", 6, -2);
+        boombox.MoveActorBeforeAction = false;
+        boombox.beforeActionEvents = new List<GameEvent> { new CutSceneScript() };
+        EngineHost.Step();
+        boombox.Execute();
+        Assert.Single(ScriptTests.Play(() => boombox.beforeActionEvents[0].isDone));
+        Assert.Same(text, dialogue.DialogueText);
+        Assert.True(linda.canBeTalked);
+        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(5, -2)) < 0.3f);
+        Assert.True(Vector2.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
+    }
+
+    [Fact]
+    public void CameraAndRoomEventsRunFromRoomExitAndActionLists()
+    {
+        ExampleScene s = ScriptTests.Scene();
+        Room hall = ScriptTests.Hall();
+        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", 36, -1);
+        vase.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Vase", new Vector2(1, 2));
+        Exit door = ScriptTests.Thing<Exit>("OfficeDoor", -8), hallDoor = ScriptTests.Thing<Exit>("HallDoor", 32);
+        door.room = s.room; hallDoor.room = hall; door.targetExit = hallDoor; door.MoveActorBeforeAction = false;
+        PlayerSay entered = new PlayerSay { message = "In." };
+        hallDoor.onEntryEvents = new List<GameEvent> { entered };
+        hall.OnLoadEvents = new List<GameEvent> { new PlayerSay { message = "The hall." } };
+        hall.OnLoadEventsOnce = new List<GameEvent> { new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 } };
+        Transform cam = CutsceneCamera.ii.transform;
+        bool closed = false, moved = false;
+        List<string> said = ScriptTests.Examine(s, () =>
+        {
+            closed |= Vector2.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
+            return moved |= closed && Vector2.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
+        }, new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
+        said.AddRange(ScriptTests.Play(() => entered.isDone));
+        Assert.True(moved);
+        Assert.Equal(new[] { "The hall.", "The hall.", "A lava lamp. Groovy.", "The hall.", "In." }, said.Select(l => l.Substring(10)));
+        Assert.Same(hall, s.player.CurrentRoom);
+    }
+}
