@@ -127,7 +127,9 @@ public class CutsceneTests
             new Animate { animator = anim, trigger = "Glow", waitEnd = true, endingState = "Glowing" },
             new QuestStart { quest = "FirstSale" },
             new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
-            new QuestEnd { quest = "FirstSale" });
+            new QuestEnd { quest = "FirstSale" },
+            new FadeOut { fadeTime = 25 }, new FadeIn { fadeTime = 25 }, new CloseOn { baseObject = s.lamp },
+            new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 0.2f } } });
         Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
         Assert.True(!box.activeSelf && lamp.enabled && !s.player.bodySpriteRenderer.enabled);
         Assert.Equal(new Vector3(3, 2, 0), box.transform.position);

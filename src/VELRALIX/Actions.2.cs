@@ -257,7 +257,7 @@ namespace VELRALIX {
             c.orthographicSize = _osize + margin;
             yield return new WaitForSeconds(0.001f);
             c.transform.position = baseObject.transform.position;
-
+            this.isDone = true;
         }
 
     }
@@ -457,6 +457,7 @@ namespace VELRALIX {
             yield return CutsceneController.ii.StartCoroutine(VELRALIX_CameraEffects.ii.IFadeIn(fadeTime));
             Debug.Log("Fade Done");
             yield return new WaitForSeconds(0.01f);
+            this.isDone = true;
         }
     }
 
@@ -472,6 +473,7 @@ namespace VELRALIX {
             yield return CutsceneController.ii.StartCoroutine(VELRALIX_CameraEffects.ii.IFadeOut(fadeTime));
             Debug.Log("Fade Done");
             yield return new WaitForSeconds(0.01f);
+            this.isDone = true;
         }
 
     }
@@ -665,6 +667,7 @@ namespace VELRALIX {
                 yield return new WaitForSeconds(0.1f);
 
             }
+            this.isDone = true;
         }
     }
 
