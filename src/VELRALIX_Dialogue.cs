@@ -271,7 +271,7 @@ public class VELRALIX_Dialogue : BetterBehaviour
 				txt = "<PanCloseOn(CloseUP, 1, 1.5)>" + dialog.ActiveNode.name;
 				first = false;
 			}
-			dialog.ActiveActor.Say(txt);
+			yield return StartCoroutine(dialog.ActiveActor.ISay(txt));
 			while (dialog.ActiveActor.TALKING || VELRALIX_GameState.ii.BUSY)
 			{
 				yield return new WaitForSeconds(0.1f);

@@ -75,13 +75,13 @@ public class VELRALIX_DialogueIO
 
 	/// <summary>
 	/// Goes on to node.next. A dead end finishes the dialog when DeadEndDialoggerNodesEndsDialog
-	/// is set, and otherwise goes back to LastChoiceNode.
+	/// is set or no menu was shown yet, and otherwise goes back to LastChoiceNode.
 	/// </summary>
 	public void NextNode(Node node)
 	{
 		if (!string.IsNullOrEmpty(node.next))
 			ActiveNode = GetById(node.next);
-		else if (VELRALIX_GameOptions.ii.DeadEndDialoggerNodesEndsDialog)
+		else if (VELRALIX_GameOptions.ii.DeadEndDialoggerNodesEndsDialog || LastChoiceNode == null)
 			Status = DialogStatus.Finished;
 		else
 			ActiveNode = LastChoiceNode;

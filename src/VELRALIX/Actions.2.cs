@@ -136,6 +136,7 @@ namespace VELRALIX {
         public override IEnumerator IExecute() {
             if (animator == null){
                 Debug.LogWarning("No animator set for ANIMATE Event. Aborting!");
+                isDone = true;
                 yield break;
             }
 
@@ -612,6 +613,7 @@ namespace VELRALIX {
         {
             if (baseObject == null) {
                 Debug.LogWarning("No Base Object defined.");
+                isDone = true;
                 yield break;
             }
             // A speed of 0 would never finish the loop, so it is treated as 1.
@@ -907,7 +909,7 @@ namespace VELRALIX {
                 }
             } 
             
-            QuestManager.ii.GetQuest(quest).Properties[property] = value;
+            QuestManager.ii.UpdateQuest(quest, property, value);
 
             timesExecuted++;
             isDone = true;

@@ -295,8 +295,8 @@ namespace VELRALIX
                     }
 
                     // Second pass: polls every 0.1 s until each enabled event reports isDone, for
-                    // events whose IExecute returns before their work ends. An event whose isDone
-                    // never turns true holds the action here indefinitely.
+                    // events whose IExecute returns before their work ends. Each event sets isDone
+                    // when it ends, on its warning paths too.
                     while (_event.isDone == false)
                     {
                         yield return new WaitForSeconds(.1f);

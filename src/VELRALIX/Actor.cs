@@ -504,6 +504,7 @@ namespace VELRALIX
             else
             {
                 string[] splittedText = Utilities.splitString(message);
+                TALKING = true;
 
                 for (int i = 0; i < splittedText.Length; i++)
                 {

@@ -130,6 +130,9 @@ namespace VELRALIX {
 		
 		public string ExamineRandom(){
 			
+			if(!useRandomDefaultsTexts && RandomText.Length > 0){
+				return RandomText[UnityEngine.Random.Range(0, RandomText.Length)];
+			}
 			return VELRALIX_Defaults.ii.GetExamineDefaults();	
 		}
 		
@@ -151,7 +154,7 @@ namespace VELRALIX {
 		
 		/// <summary>
 		/// With three texts, LinearText reads 0,1,2,0,1… and LinearThenLastText reads 0,1,2,2,2….
-		/// LinearThenRandomText counts 0,1,2,3… and switches to default lines once past the end.
+		/// LinearThenRandomText counts 0,1,2,3… and switches to random lines once past the end.
 		/// </summary>
 		private void countExaminations(){
 			

@@ -130,7 +130,7 @@ namespace VELRALIX
 			// whatever its previous value.
 			AddToInventory ();
 			m_IObject.PostEvent (ActorActions.Take);
-			Taken = true;
+			Taken = inInventory;
 			VELRALIX_GameState.ii.CUTSCENE = false;
 
 		}
@@ -266,10 +266,12 @@ namespace VELRALIX
 	{
 		// Needs an object tagged TemporalTrash in the scene; FindGameObjectWithTag returns null
 		// otherwise and this throws.
-		transform.position = GameObject.FindGameObjectWithTag ("TemporalTrash").transform.position;
-		
+		// With every slot full the item stays where it is, and AddItem only says so.
+		if (Inventory.ii.FindEmptySlot () >= 0) {
+			transform.position = GameObject.FindGameObjectWithTag ("TemporalTrash").transform.position;
+			inInventory = true;
+		}
 		Inventory.ii.AddItem (this);
-		inInventory = true;
 	}
 
 

@@ -14,9 +14,10 @@ namespace VELRALIX
 
 		public override IEnumerator IExecute ()
 		{
-			// Without a room it returns early and leaves isDone unset.
+			// Without a room it marks itself done and returns early.
 			if (room == null) {
 				Debug.LogWarning ("No room defined. Aborting");
+				isDone = true;
 				yield break;
 			}
 

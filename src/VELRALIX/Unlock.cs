@@ -16,12 +16,14 @@ namespace VELRALIX
 		{
 			if (baseObject == null) {
 				Debug.LogWarning ("No obj defined. Aborting");
+				isDone = true;
 				yield break;
 			}
 
-			// Needs a Lockable component. Otherwise it logs and stops without marking done.
+			// Needs a Lockable component. Otherwise it logs, marks itself done and stops.
 			if (baseObject.GetComponent<Lockable>() == null) {
 					Debug.LogWarning ("Object is not Lockable!");
+				isDone = true;
 				yield break;
 			}
 
