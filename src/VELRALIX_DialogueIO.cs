@@ -70,7 +70,7 @@ public class VELRALIX_DialogueIO
 
 	public Node GetById(string id)
 	{
-		return nodes.Find(n => n.id == id);
+		return nodes.Find(delegate(Node n) { return n.id == id; });
 	}
 
 	/// <summary>

@@ -13,19 +13,50 @@ namespace PELRINIX
         public bool boolValue;
         public string stringValue;
 
-        public static implicit operator GameData(int value) { return new GameData { type = DATA_TYPE.INT, intValue = value }; }
-        public static implicit operator GameData(float value) { return new GameData { type = DATA_TYPE.FLOAT, floatValue = value }; }
-        public static implicit operator GameData(bool value) { return new GameData { type = DATA_TYPE.BOOL, boolValue = value }; }
-        public static implicit operator GameData(string value) { return new GameData { type = DATA_TYPE.STRING, stringValue = value }; }
+        public static implicit operator GameData(int value)
+        {
+            GameData data = new GameData();
+            data.type = DATA_TYPE.INT;
+            data.intValue = value;
+            return data;
+        }
+
+        public static implicit operator GameData(float value)
+        {
+            GameData data = new GameData();
+            data.type = DATA_TYPE.FLOAT;
+            data.floatValue = value;
+            return data;
+        }
+
+        public static implicit operator GameData(bool value)
+        {
+            GameData data = new GameData();
+            data.type = DATA_TYPE.BOOL;
+            data.boolValue = value;
+            return data;
+        }
+
+        public static implicit operator GameData(string value)
+        {
+            GameData data = new GameData();
+            data.type = DATA_TYPE.STRING;
+            data.stringValue = value;
+            return data;
+        }
 
         public override string ToString()
         {
             switch (type)
             {
-                case DATA_TYPE.INT: return intValue.ToString(CultureInfo.InvariantCulture);
-                case DATA_TYPE.FLOAT: return floatValue.ToString(CultureInfo.InvariantCulture);
-                case DATA_TYPE.BOOL: return boolValue.ToString();
-                case DATA_TYPE.STRING: return stringValue;
+                case DATA_TYPE.INT:
+                    return intValue.ToString(CultureInfo.InvariantCulture);
+                case DATA_TYPE.FLOAT:
+                    return floatValue.ToString(CultureInfo.InvariantCulture);
+                case DATA_TYPE.BOOL:
+                    return boolValue.ToString();
+                case DATA_TYPE.STRING:
+                    return stringValue;
             }
             return string.Empty;
         }

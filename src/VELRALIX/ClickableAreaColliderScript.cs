@@ -82,13 +82,27 @@ namespace VELRALIX
         {
             switch (action)
             {
-                case ActorActions.Examine: CharacterActions.Examine(); break;
-                case ActorActions.Use: CharacterActions.Use(); break;
-                case ActorActions.Open: CharacterActions.OpenClose(); break;
-                case ActorActions.Take: CharacterActions.Take(); break;
-                case ActorActions.Talk: CharacterActions.Talk(); break;
-                case ActorActions.Exit: CharacterActions.Exit(); break;
-                case ActorActions.Combine: CharacterActions.Combine(); break;
+                case ActorActions.Examine:
+                    CharacterActions.Examine();
+                    break;
+                case ActorActions.Use:
+                    CharacterActions.Use();
+                    break;
+                case ActorActions.Open:
+                    CharacterActions.OpenClose();
+                    break;
+                case ActorActions.Take:
+                    CharacterActions.Take();
+                    break;
+                case ActorActions.Talk:
+                    CharacterActions.Talk();
+                    break;
+                case ActorActions.Exit:
+                    CharacterActions.Exit();
+                    break;
+                case ActorActions.Combine:
+                    CharacterActions.Combine();
+                    break;
             }
         }
     }

@@ -130,10 +130,13 @@ namespace VELRALIX
                     yield return CutsceneController.ii.StartCoroutine(WalkTo(Method, splittedParameters));
                 }
                 #endregion
+
+                #region LookAt Events
                 else if (Method == "LookAt")
                 {
                     yield return CutsceneController.ii.StartCoroutine(LookAt(splittedParameters));
                 }
+                #endregion
 
                 #region Default Events
                 else if (Method == "Default")

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Vexe.Runtime.Types;
 using PELRINIX;
@@ -31,11 +30,18 @@ namespace VELRALIX
             Quest quest = null;
             Dictionary<string, GameData> target = null;
             QuestParser.ParseDataFile(Paths.ResourcesPath + Paths.QuestsPath,
-                header => quest = new Quest(header),
-                subHeader => target = subHeader == k.Conditions ? quest.Conditions : subHeader == k.Properties ? quest.Properties : null,
-                subProperty => { }, () => { },
-                () => questList[quest.Name] = quest,
-                (key, value) => target[key] = value);
+                delegate(string header) { quest = new Quest(header); },
+                delegate(string subHeader) {
+                    if (subHeader == k.Conditions)
+                        target = quest.Conditions;
+                    else if (subHeader == k.Properties)
+                        target = quest.Properties;
+                    else
+                        target = null;
+                },
+                delegate { }, delegate { },
+                delegate { questList[quest.Name] = quest; },
+                delegate(string key, GameData value) { target[key] = value; });
         }
 
         /// <summary>
@@ -60,9 +66,15 @@ namespace VELRALIX
                 return;
             }
             q.Properties[property] = data;
-            if (q.State == k.Started && q.Conditions.All(c => q.Properties.ContainsKey(c.Key) && string.Equals(q.Properties[c.Key].ToString(), c.Value.ToString(), StringComparison.OrdinalIgnoreCase))) {
-                q.End();
+            if (q.State != k.Started) {
+                return;
             }
+            foreach (KeyValuePair<string, GameData> c in q.Conditions) {
+                if (!q.Properties.ContainsKey(c.Key) || !string.Equals(q.Properties[c.Key].ToString(), c.Value.ToString(), StringComparison.OrdinalIgnoreCase)) {
+                    return;
+                }
+            }
+            q.End();
         }
     }
 }

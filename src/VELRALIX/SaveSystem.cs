@@ -26,26 +26,60 @@ namespace VELRALIX
 
         public void SaveState(string slot)
         {
-            SavedGameData data = new SavedGameData { SerializedObjects = new List<SerializedVELRALIXBaseObject>() };
-            data.ActiveRoom = new SerializedVELRALIXRoom { isRoom = true, uniqueName = RoomManager.ii.ActiveRoom.roomName };
+            SavedGameData data = new SavedGameData();
+            data.SerializedObjects = new List<SerializedVELRALIXBaseObject>();
+            data.ActiveRoom = new SerializedVELRALIXRoom();
+            data.ActiveRoom.isRoom = true;
+            data.ActiveRoom.uniqueName = RoomManager.ii.ActiveRoom.roomName;
             foreach (BaseObject obj in VELRALIX_Defaults.ii.interactiveObjects.Values) {
                 Vector3 position = obj.transform.position;
-                SerializedVELRALIXBaseObject saved = new SerializedVELRALIXBaseObject { UniqueName = obj.UniqueName, position_x = position.x, position_y = position.y, position_z = position.z };
+                SerializedVELRALIXBaseObject saved = new SerializedVELRALIXBaseObject();
+                saved.UniqueName = obj.UniqueName;
+                saved.position_x = position.x;
+                saved.position_y = position.y;
+                saved.position_z = position.z;
                 InteractiveObject io = obj.GetComponent<InteractiveObject>();
                 if (io != null) {
-                    saved.interactiveObject = new SerializedVELRALIXInteractiveObject {
-                        isInteractiveObject = true,
-                        State = io.State,
-                        Examinable = io.examinable ? new SerializedVELRALIXExaminable { isExaminable = true } : null,
-                        Usable = io.usable ? new SerializedVELRALIXUsable { isUsable = true } : null,
-                        Openable = io.openable ? new SerializedVELRALIXOpenable { isOpenable = true } : null,
-                        Container = io.container ? new SerializedVELRALIXContainer { isContainer = true } : null,
-                        Lockable = io.lockable ? new SerializedVELRALIXLockable { isLockable = true } : null,
-                        Talkable = io.talkable ? new SerializedVELRALIXTalkable { isTakeable = true } : null,
-                        Exit = io.exit ? new SerializedVELRALIXExit { isExit = true } : null,
-                        Takeable = io.takeable ? new SerializedVELRALIXTakeable { isTakeable = true } : null,
-                        Combinable = io.combinable ? new SerializedVELRALIXCombinable { isCombinable = true } : null
-                    };
+                    SerializedVELRALIXInteractiveObject state = new SerializedVELRALIXInteractiveObject();
+                    state.isInteractiveObject = true;
+                    state.State = io.State;
+                    if (io.examinable) {
+                        state.Examinable = new SerializedVELRALIXExaminable();
+                        state.Examinable.isExaminable = true;
+                    }
+                    if (io.usable) {
+                        state.Usable = new SerializedVELRALIXUsable();
+                        state.Usable.isUsable = true;
+                    }
+                    if (io.openable) {
+                        state.Openable = new SerializedVELRALIXOpenable();
+                        state.Openable.isOpenable = true;
+                    }
+                    if (io.container) {
+                        state.Container = new SerializedVELRALIXContainer();
+                        state.Container.isContainer = true;
+                    }
+                    if (io.lockable) {
+                        state.Lockable = new SerializedVELRALIXLockable();
+                        state.Lockable.isLockable = true;
+                    }
+                    if (io.talkable) {
+                        state.Talkable = new SerializedVELRALIXTalkable();
+                        state.Talkable.isTakeable = true;
+                    }
+                    if (io.exit) {
+                        state.Exit = new SerializedVELRALIXExit();
+                        state.Exit.isExit = true;
+                    }
+                    if (io.takeable) {
+                        state.Takeable = new SerializedVELRALIXTakeable();
+                        state.Takeable.isTakeable = true;
+                    }
+                    if (io.combinable) {
+                        state.Combinable = new SerializedVELRALIXCombinable();
+                        state.Combinable.isCombinable = true;
+                    }
+                    saved.interactiveObject = state;
                 }
                 data.SerializedObjects.Add(saved);
             }

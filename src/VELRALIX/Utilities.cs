@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -47,7 +46,18 @@ namespace VELRALIX
                 tokens.Add(new KeyValuePair<string, string>(defaults.SelectedObjNameVariable, selected.getName()));
                 tokens.Add(new KeyValuePair<string, string>(defaults.SelectedObjFriendlyNameVariable, selected.getFriendlyName()));
             }
-            foreach (var token in tokens.Where(t => !string.IsNullOrEmpty(t.Key)).OrderByDescending(t => t.Key.Length))
+            // Each token goes after every one at least as long, so tokens of one length keep their order.
+            var sorted = new List<KeyValuePair<string, string>>();
+            foreach (var token in tokens)
+            {
+                if (string.IsNullOrEmpty(token.Key))
+                    continue;
+                int i = 0;
+                while (i < sorted.Count && sorted[i].Key.Length >= token.Key.Length)
+                    i++;
+                sorted.Insert(i, token);
+            }
+            foreach (var token in sorted)
             {
                 message = message.Replace(token.Key, token.Value);
             }

@@ -33,14 +33,26 @@ namespace VELRALIX
         {
             Datalog log = null;
             PCParser.ParseDataFile(Paths.ResourcesPath + Paths.DatalogsPath,
-                header => datalogs.Add(log = new Datalog { ID = header }),
-                () => { }, () => { },
-                (key, value) => {
+                delegate(string header) {
+                    log = new Datalog();
+                    log.ID = header;
+                    datalogs.Add(log);
+                },
+                delegate { }, delegate { },
+                delegate(string key, PELRINIX.GameData value) {
                     switch (key) {
-                        case "ID": log.ID = value.ToString(); break;
-                        case "Title": log.Title = value.ToString(); break;
-                        case "Body": log.Body = value.ToString(); break;
-                        case "Username": log.Username = value.ToString(); break;
+                        case "ID":
+                            log.ID = value.ToString();
+                            break;
+                        case "Title":
+                            log.Title = value.ToString();
+                            break;
+                        case "Body":
+                            log.Body = value.ToString();
+                            break;
+                        case "Username":
+                            log.Username = value.ToString();
+                            break;
                     }
                 });
         }
@@ -50,7 +62,7 @@ namespace VELRALIX
         /// </summary>
         public Datalog GetDatalog(string id)
         {
-            return datalogs.Find(d => d.ID == id);
+            return datalogs.Find(delegate(Datalog d) { return d.ID == id; });
         }
 
         public void ReceiveDatalog(int index)
@@ -65,7 +77,9 @@ namespace VELRALIX
         {
             if (!receivedDatalogs.Contains(log)) {
                 receivedDatalogs.Add(log);
-                contentPanel.PopulateDataLogs(new List<Datalog> { log });
+                List<Datalog> received = new List<Datalog>();
+                received.Add(log);
+                contentPanel.PopulateDataLogs(received);
             }
             contentPanel.leftPanel.ClickedButton(log);
             PhabletGUI.ii.Open();

@@ -35,8 +35,8 @@ namespace VELRALIX.DataLogsManager
 
         void Awake()
         {
-            PCParser.ParseDataFile(Paths.ResourcesPath + Paths.MessagesPath, header => { }, () => { }, () => { },
-                (key, value) => messages[key] = value.ToString());
+            PCParser.ParseDataFile(Paths.ResourcesPath + Paths.MessagesPath, delegate { }, delegate { }, delegate { },
+                delegate(string key, PELRINIX.GameData value) { messages[key] = value.ToString(); });
         }
 
         public void ReceivePM(string user, string pmKey)
@@ -51,7 +51,11 @@ namespace VELRALIX.DataLogsManager
 
         public void ReceivePM(string user, string pmKey, string pm)
         {
-            receivedMessages.Add(new PrivateMessage { User = user, Key = pmKey, Text = pm });
+            PrivateMessage message = new PrivateMessage();
+            message.User = user;
+            message.Key = pmKey;
+            message.Text = pm;
+            receivedMessages.Add(message);
             Debug.Log("Private message from " + user + ": " + pm);
         }
     }
