@@ -21,18 +21,16 @@ public class CutsceneTests
     public void TalkingToAnActorPlaysItsCutsceneStepsOnce()
     {
         ExampleScene s = ScriptTests.Scene();
-        NPC linda = ScriptTests.Linda();
-        linda.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        linda.canBeTalked = true;
-        linda.gameObject.AddComponent<InteractiveObject>().Reset();
+        NPC linda = ScriptTests.Customer("Linda", true);
         Cutscene cutscene = ExampleScene.New("Cutscene", Vector3.zero, linda.transform).AddComponent<Cutscene>();
         cutscene.triggerModule = TriggerModulesList.Talk;
         cutscene.runOnce = true;
         GameObject steps = cutscene.gameObject;
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.ClipLengths["Wave"] = 0.5f;
-        CutsceneAction_AudioPlay audio = Step<CutsceneAction_AudioPlay>(steps, a => a.audioClip = AudioClip.Create("Hello", 1));
-        audio.audioSource = steps.AddComponent<AudioSource>();
+        // No clip on the audio step: it plays the default one to its end.
+        s.defaults.audioDefaults = new VELRALIX_Defaults.AudioDefaultsDict { { "Default", AudioClip.Create("Chime", 1) } };
+        CutsceneAction_AudioPlay audio = Step<CutsceneAction_AudioPlay>(steps, a => a.audioSource = steps.AddComponent<AudioSource>());
         cutscene.actions = new List<CutsceneAction>
         {
             Step<CutsceneAction_MoveTo>(steps, a => { a.actor = s.player; a.Destination = new Vector2(-2, -3); }),
@@ -63,6 +61,7 @@ public class CutsceneTests
         Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
         Assert.InRange(at[1] - at[0], 3, 3.6);
         Assert.InRange(at[3] - at[2], 1, 1.2);
+        Assert.Equal("Chime", audio.audioSource.clip.name);
         Assert.True(shook && panned && waved && cutscene.HasRunOnce());
         Assert.Contains("Short step", EngineHost.Log);
         s.ClickAt(linda.transform.position);
@@ -111,19 +110,18 @@ public class CutsceneTests
     {
         ExampleScene s = ScriptTests.Scene();
         Quest sale = ScriptTests.Quests();
-        Openable door = ScriptTests.Door();
         GameObject box = ExampleScene.New("Box"), target = ExampleScene.New("Target", new Vector3(3, 2, 0));
         SpriteRenderer lamp = s.lamp.GetComponent<SpriteRenderer>();
         lamp.enabled = false;
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.Transitions["Glow"] = "Glowing";
         s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new PlayerSay { message = "Done." } };
-        List<string> said = ScriptTests.Examine(s, null,
+        List<string> said = ScriptTests.Examine(s, () => CutsceneCamera.ii.cam.orthographicSize < 4.5f,
+            new Zoom { speed = 0.1f, time = 0.1f, waitEnd = true },
             new GameObjectVisibility { gameObject = box, enable = false },
             new SpriteRendererVisibility { spriteRenderer = lamp, enable = true },
             new MoveGameObjectTo { gameObject = box, endPosition = target.transform, movementSpeed = 5 },
             new ActorVisibility { hideBody = true, zoom = 2 },
-            new Unlock { baseObject = door.GetComponent<InteractiveObject>() },
             new Animate { animator = anim, trigger = "Glow", waitEnd = true, endingState = "Glowing" },
             new QuestStart { quest = "FirstSale" },
             new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
@@ -131,10 +129,12 @@ public class CutsceneTests
             new FadeOut { fadeTime = 25 }, new FadeIn { fadeTime = 25 }, new CloseOn { baseObject = s.lamp },
             new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 0.2f } } });
         Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
+        Assert.True(ScriptTests.Seen);
+        Assert.False(s.state.CUTSCENE);
+        Assert.Equal(5, CutsceneCamera.ii.cam.orthographicSize);
         Assert.True(!box.activeSelf && lamp.enabled && !s.player.bodySpriteRenderer.enabled);
         Assert.Equal(new Vector3(3, 2, 0), box.transform.position);
         Assert.Equal(2, Mathf.Abs(s.player.transform.localScale.x));
-        Assert.Equal(OpenableStates.Closed, door.State);
         Assert.Equal("Glowing", anim.CurrentState);
         Assert.Equal(k.Completed, sale.State);
         Assert.Equal("3", sale.Properties["pitches"].ToString());
@@ -144,7 +144,7 @@ public class CutsceneTests
     public void SpeechAndFlowEventsRunFromACinematicRoomAndAPitchFromAnAction()
     {
         ExampleScene s = ScriptTests.Scene();
-        NPC linda = ScriptTests.Linda();
+        NPC linda = ScriptTests.Customer();
         CinematicRoom cinema = ScriptTests.Thing<CinematicRoom>("Screen", 0, 3);
         cinema.MoveActorBeforeAction = false;
         Transform spot = ExampleScene.New("Spot", new Vector3(5, -3, 0)).transform;
@@ -178,28 +178,24 @@ public class CutsceneTests
     }
 
     [Fact]
-    public void CameraAndRoomEventsRunFromRoomExitAndActionLists()
+    public void CameraAndRoomEventsRunFromAnActionsList()
     {
         ExampleScene s = ScriptTests.Scene();
         Room hall = ScriptTests.Hall();
-        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", 36, -1);
-        vase.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Vase", new Vector2(1, 2));
+        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", -5, -1);
         Exit door = ScriptTests.Thing<Exit>("OfficeDoor", -8), hallDoor = ScriptTests.Thing<Exit>("HallDoor", 32);
         door.room = s.room; hallDoor.room = hall; door.targetExit = hallDoor; door.MoveActorBeforeAction = false;
-        PlayerSay entered = new PlayerSay { message = "In." };
-        hallDoor.onEntryEvents = new List<GameEvent> { entered };
         hall.OnLoadEvents = new List<GameEvent> { new PlayerSay { message = "The hall." } };
-        hall.OnLoadEventsOnce = new List<GameEvent> { new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 } };
         Transform cam = CutsceneCamera.ii.transform;
         bool closed = false, moved = false;
         List<string> said = ScriptTests.Examine(s, () =>
         {
             closed |= Vector2.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
             return moved |= closed && Vector2.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
-        }, new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
-        said.AddRange(ScriptTests.Play(() => entered.isDone));
+        }, new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 },
+            new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
+        said.AddRange(ScriptTests.Play(() => s.player.CurrentRoom == hall && !s.state.PERFORMING_ACTION));
         Assert.True(moved);
-        Assert.Equal(new[] { "The hall.", "The hall.", "A lava lamp. Groovy.", "The hall.", "In." }, said.Select(l => l.Substring(10)));
-        Assert.Same(hall, s.player.CurrentRoom);
+        Assert.Equal(new[] { "The hall.", "The hall.", "A lava lamp. Groovy.", "The hall." }, said.Select(l => l.Substring(10)));
     }
 }

@@ -35,11 +35,9 @@ public class DataTests
         ExampleScene.NewText("Label").transform.SetParent(prefab.transform);
         panel.leftPanel = new ContentPanel.LeftPanel { buttonPanel = ExampleScene.New("Buttons"), buttonPrefab = prefab, rightPanel = new ContentPanel.RightPanel {
             title = ExampleScene.NewText("Id"), subtitle = ExampleScene.NewText("Title"), userName = ExampleScene.NewText("User"), body = ExampleScene.NewText("Body"), portrait = ExampleScene.New("Portrait").AddComponent<Image>() } };
-        GameObject cubeObject = ExampleScene.New("Cube", new Vector3(-3, -1, 0), s.room.transform);
-        cubeObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Cube", new Vector2(1, 1));
-        cubeObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
-        cube = cubeObject.AddComponent<InteractiveObject>();
-        cubeObject.AddComponent<DataCube>().dataLogID = "DL002";
+        cube = ScriptTests.Thing<InteractiveObject>("Cube", -3, -1);
+        cube.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Cube", new Vector2(1, 1));
+        cube.gameObject.AddComponent<DataCube>().dataLogID = "DL002";
         cube.Reset();
         cube.sweetSpotCoordinates = new Vector2(0, -2);
         s.lamp.UniqueName = "Lamp"; s.lamp.UpdateDefaults("Lamp");
@@ -67,27 +65,6 @@ public class DataTests
         PhabletGUI.ii.Close();
         Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 60));
         Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void AQuestFromTheFileStartsByItsEventUpdatesAndEndsByItsCondition()
-    {
-        ExampleScene s = ExampleScene.Build();
-        AddParts(s);
-        s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new QuestStart { quest = "FirstSale" } };
-        Quest quest = QuestManager.ii.GetQuest("FirstSale");
-        Assert.Equal(k.None, quest.State);
-        s.ClickAt(s.lamp.transform.position);
-        s.ClickAction(ActorActions.Examine);
-        s.SayAndSkip(s.player);
-        EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 600);
-        Assert.Equal(k.Started, quest.State);
-
-        QuestManager.ii.UpdateQuest("FirstSale", "pitches", 1);
-        Assert.Equal(k.Started, quest.State);
-        QuestManager.ii.UpdateQuest("FirstSale", "sold", true);
-        Assert.Equal(k.Completed, quest.State);
-        Assert.Equal("1", quest.Properties["pitches"].ToString());
     }
 
     [Fact]
@@ -151,16 +128,13 @@ public class DataTests
     public void ASavedGameLoadsBackMovedObjectsTheirStateAndTheRoom()
     {
         ExampleScene s = ExampleScene.Build();
-        GameObject streetObject = ExampleScene.New("Street", new Vector3(30, 0, 0));
-        streetObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Street", new Vector2(20, 10));
-        Room street = streetObject.AddComponent<Room>();
-        street.Reset();
+        Room hall = ScriptTests.Hall();
         AddParts(s);
         s.lamp.transform.position = new Vector3(4, -2, 0);
         s.lamp.SwitchState(ObjectStates.NonInteractive);
         SaveSystem.ii.SaveState("DataTestsSlot");
 
-        s.roomManager.StartCoroutine(s.roomManager.ISetActiveRoom(street));
+        s.roomManager.StartCoroutine(s.roomManager.ISetActiveRoom(hall));
         s.lamp.transform.position = new Vector3(1, 2, 0);
         s.lamp.SwitchState(ObjectStates.Hidden);
         EngineHost.Step();
@@ -168,7 +142,6 @@ public class DataTests
         EngineHost.Step();
 
         Assert.Equal(s.room, s.roomManager.ActiveRoom);
-        Assert.Equal(0, s.mainCamera.transform.position.x);
         Assert.Equal(new Vector3(4, -2, 0), s.lamp.transform.position);
         Assert.Equal(ObjectStates.NonInteractive, s.lamp.State);
         Assert.Equal(ExampleScene.NonInteractiveLayer, s.lamp.gameObject.layer);

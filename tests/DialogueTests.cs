@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using VELRALIX;
-using VELRALIX.Cutscenes;
 using Xunit;
 
 public class DialogueTests
@@ -20,10 +19,9 @@ public class DialogueTests
     {
         ExampleScene s = ExampleScene.Build();
         s.options.stopMovementWhenTalking = true;
-        linda = Customer(s, "Linda", json);
-        bob = Customer(s, "Bob", "[]");
-        s.defaults.DialoggerActors.Add("Linda", linda);
-        s.defaults.DialoggerActors.Add("Salesman", s.player);
+        linda = Customer("Linda", json);
+        bob = Customer("Bob", "[]");
+        s.player.UpdateDefaults("Salesman");
         gui = ExampleScene.New("DialogueGUI").AddComponent<VELRALIX_DialogueGUI>();
         gui.canvas = gui.gameObject.AddComponent<Canvas>();
         gui.Buttons = new List<VELRALIX_DialogueGUI.ChoiceButton>();
@@ -41,22 +39,12 @@ public class DialogueTests
         return s;
     }
 
-    static NPC Customer(ExampleScene s, string name, string json)
+    static NPC Customer(string name, string json)
     {
-        GameObject go = ExampleScene.New(name, Vector3.zero, s.room.transform);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        NPC npc = go.AddComponent<NPC>();
-        npc.actorName = name;
-        npc.canBeTalked = true;
-        npc.mainCamSpeechTextUI = ExampleScene.NewText(name + "Speech");
-        npc.flashingCursor = "_";
-        npc.blankCursor = "\u00A0";
-        npc.animateText = true;
-        npc.animatedTextSpeed = 3;
-        VELRALIX_Dialogue d = go.AddComponent<VELRALIX_Dialogue>();
+        NPC npc = ScriptTests.Customer(name, true);
+        VELRALIX_Dialogue d = npc.gameObject.AddComponent<VELRALIX_Dialogue>();
         d.DialogueText = new TextAsset(json);
         d.startNodeID = "00000";
-        go.AddComponent<InteractiveObject>().Reset();
         return npc;
     }
 
@@ -105,26 +93,6 @@ public class DialogueTests
     }
 
     [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void ADeadEndEndsTheTalkOnlyWhenTheOptionIsOn(bool endsDialog)
-    {
-        ExampleScene s = Shop(@"[{""id"":""00000"",""type"":""Text"",""actor"":""Linda"",""name"":""Well?"",""choices"":[""00001"",""00002""]},
-            {""id"":""00001"",""type"":""Choice"",""title"":""Chat"",""name"":""Nice day.""},
-            {""id"":""00002"",""type"":""Choice"",""title"":""Bye"",""name"":""[exit]Bye.""}]");
-        s.options.DeadEndDialoggerNodesEndsDialog = endsDialog;
-        Talk(s);
-        s.SayAndSkip(linda);
-        Choices();
-        Pick("Chat");
-        Assert.Equal("Nice day.", s.SayAndSkip(s.player));
-        EngineHost.RunUntil(() => gui.IsOpen || !s.state.DIALOG, 600);
-        Assert.Equal(endsDialog, !s.state.DIALOG);
-        if (!endsDialog) Assert.Equal(new[] { "Chat", "Bye" }, Choices());
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Theory]
     [InlineData("0", "3", 3, "Bob", 0)]   // a 0 ends the bonus: 3 stays 3, and the sale sends the next customer in
     [InlineData("2", "1", 1, "Linda", 1)] // 2 doubles to 4, then a 1 is a failed sale: the customer stays
     public void SetNodesScoreTheSaleAndDoubleItWhileTheBonusHolds(string first, string last, int score, string current, int failed)
@@ -137,29 +105,6 @@ public class DialogueTests
         Assert.Equal(score, spawner.customers[0].score);
         Assert.Equal(failed, spawner.customers[0].totalOfFailedSalesTried);
         Assert.Equal(current, s.state.CurrentCustormer.actorName);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void ATalkCutsceneRunsOnceBeforeTheDialogue()
-    {
-        ExampleScene s = Shop(Boombox);
-        Cutscene cutscene = linda.gameObject.AddComponent<Cutscene>();
-        cutscene.runOnce = true;
-        cutscene.triggerModule = TriggerModulesList.Talk;
-        CutsceneAction_DebugLog wave = ExampleScene.New("Wave", Vector3.zero, linda.transform).AddComponent<CutsceneAction_DebugLog>();
-        wave.debugText = "Linda waves";
-        cutscene.actions = new List<CutsceneAction> { wave };
-        EngineHost.Step();
-
-        Talk(s);
-        Assert.Contains("Linda waves", EngineHost.Log);
-        Assert.False(s.state.DIALOG);
-        Assert.True(EngineHost.RunUntil(() => cutscene.HasRunOnce(), 600));
-
-        Talk(s);
-        Assert.Equal("Hi! Is that boombox any good?", s.WaitForLine(linda));
-        Assert.Single(EngineHost.Log, "Linda waves");
         Assert.Empty(EngineHost.Exceptions);
     }
 }

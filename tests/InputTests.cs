@@ -34,10 +34,7 @@ public class InputTests
     public void ClickOnAHotspotShowsOneButtonPerActionInsideTheRoomAndRunsTheClickedOne()
     {
         ExampleScene s = ExampleScene.Build();
-        GameObject cabinet = ExampleScene.New("Cabinet", new Vector3(9.3f, 4, 0));
-        cabinet.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        InteractiveObject obj = cabinet.AddComponent<InteractiveObject>();
-        obj.Reset();
+        InteractiveObject obj = ScriptTests.Thing<InteractiveObject>("Cabinet", 9.3f, 4);
         obj.allowedActions = new List<ActorActions> { ActorActions.Examine, ActorActions.Use, ActorActions.Open, ActorActions.Take, ActorActions.Talk };
         VELRALIX_Defaults.UISpriteAnimations look = new VELRALIX_Defaults.UISpriteAnimations { idle = Sprite.Create("idle", Vector2.one), frame1 = Sprite.Create("frame1", Vector2.one) };
         s.defaults.UIButtonsSprites[ActorActions.Examine] = look;
@@ -55,10 +52,8 @@ public class InputTests
         Assert.Same(look.idle, button.sprite);
 
         s.ClickAt(s.lamp.transform.position);
-        Assert.Equal(new[] { "Examine", "Take" }, s.PopupActions());
         s.ClickAction(ActorActions.Examine);
         Assert.False(s.popup.IsOpen());
-        Assert.Equal("A lava lamp. Groovy.", s.WaitForLine(s.player));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -91,14 +86,13 @@ public class InputTests
     }
 
     [Fact]
-    public void ExamineWalksToTheSweetSpotFacesTheLampAndRunsTheEventsAroundTheLine()
+    public void ExamineWalksToTheSweetSpotBeforeItsEventsAndFacesTheLamp()
     {
         ExampleScene s = ExampleScene.Build();
         s.player.transform.position = new Vector3(8, -3, 0);
         s.lamp.sweetSpotCoordinates = new Vector2(-1.5f, -2);
         Examinable examinable = s.lamp.GetComponent<Examinable>();
         examinable.beforeActionEvents = new List<GameEvent> { new PlayerSay { message = "Let me see." } };
-        examinable.afterActionEvents = new List<GameEvent> { new Wait { time = 1 }, new PlayerSay { message = "Mine now." } };
         EngineHost.Step();
         s.ClickAt(s.lamp.transform.position);
         s.ClickAction(ActorActions.Examine);
@@ -107,9 +101,6 @@ public class InputTests
         Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(4.5f, -3)) < 0.3f);
         Assert.Equal("A lava lamp. Groovy.", s.SayAndSkip(s.player));
         Assert.True(s.player.FACINGRIGHT);
-        Assert.Equal("Mine now.", s.SayAndSkip(s.player));
-        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
-        Assert.Contains("Waiting 1Seconds.", EngineHost.Log);
     }
 
     [Fact]

@@ -6,23 +6,6 @@ using Xunit;
 
 public class InventoryTests
 {
-    public static InteractiveObject Obj(ExampleScene s, string name, Vector3 pos)
-    {
-        GameObject go = ExampleScene.New(name, pos, s.room.transform);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        InteractiveObject o = go.AddComponent<InteractiveObject>();
-        o.Reset();
-        return o;
-    }
-
-    static void Take(ExampleScene s)
-    {
-        s.player.FocusedObject = s.lamp;
-        CharacterActions.Take();
-        s.SayAndSkip(s.player);
-        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
-    }
-
     static void Combine(ExampleScene s, InteractiveObject target)
     {
         s.inventory.CombineItem(0);
@@ -32,70 +15,41 @@ public class InventoryTests
     }
 
     [Fact]
-    public void TakeRunsTheTakeEventsAndPutsTheLampInTheFirstSlot()
+    public void TakeRunsTheTakeEventsAndFillsTheFirstEmptySlotElseSaysItIsFull()
     {
         ExampleScene s = ExampleScene.Build();
         GameObject sign = ExampleScene.New("Sign");
         s.lamp.GetComponent<Item>().onTakeEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } };
         EngineHost.Step();
+        for (int i = 0; i < 3; i++) s.inventory.AddItem(ExampleScene.New("Junk" + i).AddComponent<Item>());
+        s.inventory.RemoveItemAtIndex(1);
         s.ClickAt(s.lamp.transform.position);
         s.ClickAction(ActorActions.Take);
         s.SayAndSkip(s.player);
         Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
 
-        Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
-        Assert.Equal("LampIcon", s.inventory.slots[0].itemSpriteGO.GetComponent<Image>().sprite.name);
+        Assert.Equal("Junk0 (Junk0) | Lamp (Lamp) | Junk2 (Junk2)", s.Slots());
+        Assert.Equal("LampIcon", s.inventory.slots[1].itemSpriteGO.GetComponent<Image>().sprite.name);
         Assert.Equal(new Vector3(100, 100, 0), s.lamp.transform.position);
         Assert.False(sign.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void TakeWhenFullSaysSoElseFillsTheFirstEmptySlot()
-    {
-        ExampleScene s = ExampleScene.Build();
-        EngineHost.Step();
-        for (int i = 0; i < 3; i++) s.inventory.AddItem(ExampleScene.New("Junk" + i).AddComponent<Item>());
-        s.inventory.RemoveItemAtIndex(1);
-        Take(s);
-        Assert.Equal("Junk0 (Junk0) | Lamp (Lamp) | Junk2 (Junk2)", s.Slots());
 
         s.inventory.AddItem(ExampleScene.New("Box").AddComponent<Item>());
         Assert.Equal("I can't carry any more objects!", s.WaitForLine(s.player));
         Assert.Equal(1, s.lamp.GetComponent<Item>().GetInventorySlot());
-    }
-
-    [Fact]
-    public void SelectedItemUsedOnItsTargetRunsTheCombineEvents()
-    {
-        ExampleScene s = ExampleScene.Build();
-        InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0));
-        customer.allowedActions.Add(ActorActions.Combine);
-        GameObject sign = ExampleScene.New("Sign");
-        s.lamp.GetComponent<Item>().ItemsToCombine.Add(new Item.TargetItems { TargetObject = customer, destroyAfterCombine = Item.DestroyAfterCombine.This,
-            onCombineEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } }, afterCombineEvents = new List<GameEvent>() });
-        EngineHost.Step();
-        Take(s);
-
-        s.inventory.CombineItem(0);
-        s.ClickAt(customer.transform.position);
-        s.ClickAction(ActorActions.Combine);
-        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 1200));
-
-        Assert.Equal("Empty | Empty | Empty", s.Slots());
-        Assert.False(sign.activeSelf);
-        Assert.Null(s.player.SelectedInventoryObject);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void CombineDestroysHidesUnhidesOrSaysTheUnusableLine()
+    public void CombineRunsItsEventsDestroysHidesUnhidesOrSaysTheUnusableLine()
     {
         ExampleScene s = ExampleScene.Build();
-        InteractiveObject customer = Obj(s, "Customer", new Vector3(-6, -1, 0)), vase = Obj(s, "Vase", new Vector3(-3, -1, 0));
+        InteractiveObject customer = ScriptTests.Thing<InteractiveObject>("Customer", -6, -1), vase = ScriptTests.Thing<InteractiveObject>("Vase", -3, -1);
+        customer.allowedActions.Add(ActorActions.Combine);
+        GameObject sign = ExampleScene.New("Sign");
         Item lamp = s.lamp.GetComponent<Item>();
         EngineHost.Step();
-        Take(s);
+        lamp.Taken = true;
+        lamp.AddToInventory();
         Combine(s, vase);
         Assert.Equal("That doesn't work.", s.SayAndSkip(s.player));
         lamp.unusableSpeech = "Not on a vase.";
@@ -103,26 +57,37 @@ public class InventoryTests
         Assert.Equal("Not on a vase.", s.SayAndSkip(s.player));
         Assert.Null(s.player.SelectedInventoryObject);
 
-        Item.TargetItems t = new Item.TargetItems { TargetObject = customer, onCombineEvents = new List<GameEvent>(), afterCombineEvents = new List<GameEvent>() };
+        Item.TargetItems t = new Item.TargetItems { TargetObject = customer, destroyAfterCombine = Item.DestroyAfterCombine.Other, unHideAfterCombine = Item.UnHideAfterCombine.Other,
+            onCombineEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } }, afterCombineEvents = new List<GameEvent>() };
         lamp.ItemsToCombine.Add(t);
-        t.destroyAfterCombine = Item.DestroyAfterCombine.Other;
-        t.unHideAfterCombine = Item.UnHideAfterCombine.Other;
-        Combine(s, customer);
+        s.inventory.CombineItem(0);
+        s.ClickAt(customer.transform.position);
+        s.ClickAction(ActorActions.Combine);
+        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION, 1200));
+        Assert.False(sign.activeSelf);
+        Assert.Null(s.player.SelectedInventoryObject);
         Assert.Equal(ObjectStates.Interactive, customer.State);
         Assert.Equal("Lamp (Lamp) | Empty | Empty", s.Slots());
 
-        t.destroyAfterCombine = Item.DestroyAfterCombine.Both;
+        t.destroyAfterCombine = Item.DestroyAfterCombine.This;
         t.unHideAfterCombine = Item.UnHideAfterCombine.None;
+        Combine(s, customer);
+        Assert.Equal(ObjectStates.Interactive, customer.State);
+        Assert.Equal("Empty | Empty | Empty", s.Slots());
+
+        lamp.AddToInventory();
+        t.destroyAfterCombine = Item.DestroyAfterCombine.Both;
         t.hideAfterCombine = Item.HideAfterCombine.Select;
         t.hideItemsAfterCombine = new List<InteractiveObject> { vase };
         Combine(s, customer);
         Assert.Equal(ObjectStates.Hidden, customer.State);
         Assert.Equal(ExampleScene.HiddenLayer, vase.gameObject.layer);
         Assert.Equal("Empty | Empty | Empty", s.Slots());
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void SlotPopupsExamineAndSelectWhileTheInventoryHides()
+    public void SlotPopupsOpenOneAtATimeAndExamineWhileTheInventoryHides()
     {
         ExampleScene s = ExampleScene.Build();
         s.lamp.GetComponent<Examinable>().Reset();
@@ -148,11 +113,6 @@ public class InventoryTests
         Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
         EngineHost.StepSeconds(0.5f);
         Assert.Equal(1, s.inventory.inventoryCanvasGroup.alpha);
-
-        s.inventory.CombineItem(0);
-        Assert.Same(s.lamp.GetComponent<Item>(), s.player.SelectedInventoryObject);
-        s.inventory.DeSelectSlot(0);
-        Assert.Null(s.player.SelectedInventoryObject);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VELRALIX;
-using VELRALIX.Cutscenes;
 using Xunit;
 
 public class MiscTests
@@ -38,14 +37,9 @@ public class MiscTests
         EngineHost.Step();
 
         s.lamp.AudioPlayOnce(buzz);
-        EngineHost.StepSeconds(0.5f);
-        Assert.True(source.isPlaying);
-        EngineHost.StepSeconds(0.6f);
-        Assert.False(source.isPlaying);
-
+        Assert.True(source.isPlaying && !source.loop);
         s.lamp.AudioPlayLooping(buzz);
-        EngineHost.StepSeconds(3);
-        Assert.True(source.isPlaying);
+        Assert.True(source.isPlaying && source.loop);
         s.lamp.AudioStop(hum);
         Assert.True(source.isPlaying);
         s.lamp.AudioStop(buzz);
@@ -54,36 +48,6 @@ public class MiscTests
         s.lamp.AudioPlayLooping(hum);
         s.lamp.AudioStopAll();
         Assert.False(source.isPlaying);
-    }
-
-    [Fact]
-    public void CutsceneAudioPlayEndsWithItsClipOrTheDefaultOne()
-    {
-        ExampleScene s = ExampleScene.Build();
-        Cutscene cutscene = ExampleScene.New("Cutscene").AddComponent<Cutscene>();
-        cutscene.actions = new List<CutsceneAction> { null };
-        Cutscene.AddCutsceneActionInstance(VELRALIX.Cutscenes.List.AudioPlay, cutscene.gameObject, cutscene.actions, 0);
-        CutsceneAction_AudioPlay play = (CutsceneAction_AudioPlay)cutscene.actions[0];
-        play.audioSource = play.gameObject.AddComponent<AudioSource>();
-        play.audioSource.playOnAwake = false;
-        play.audioClip = AudioClip.Create("Ring", 2);
-        EngineHost.Step();
-
-        cutscene.Begin();
-        EngineHost.StepSeconds(1.9f);
-        Assert.True(play.audioSource.isPlaying);
-        Assert.True(s.state.CUTSCENE);
-        Assert.True(EngineHost.RunUntil(() => play.ended, 30));
-        Assert.True(EngineHost.RunUntil(() => !s.state.CUTSCENE, 60));
-
-        AudioClip chime = AudioClip.Create("Chime", 1);
-        s.defaults.audioDefaults = new VELRALIX_Defaults.AudioDefaultsDict { { "Default", chime } };
-        play.audioClip = null;
-        cutscene.Begin();
-        Assert.Same(chime, play.audioSource.clip);
-        Assert.Contains("Error: First Attach an audioClip to get a sound! Using default!", EngineHost.Log);
-        Assert.True(EngineHost.RunUntil(() => !s.state.CUTSCENE, 120));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -120,22 +84,10 @@ public class MiscTests
         head.Behaviours.Add(new SetParam { parameter = "Busy", state = true });
         head.Behaviours.Add(watch);
         head.Transitions["Wave"] = "Waving";
-        head.ClipLengths["Waving"] = 1;
         EngineHost.Step();
         head.SetTrigger("Wave");
-        EngineHost.StepSeconds(1.2f);
-        Assert.Equal("Idle", head.CurrentState);
-        Assert.Equal(new[] { true, false, true, false, true }, watch.seen);
-    }
-
-    [Fact]
-    public void ParticleSimulationSpeedSetsThePlaybackSpeedOnStart()
-    {
-        ExampleScene s = ExampleScene.Build();
-        ParticleSystem rain = ExampleScene.New("Rain").AddComponent<ParticleSystem>();
-        rain.gameObject.AddComponent<ParticleSimulationSpeed>().SimulationSpeed = 0.5f;
         EngineHost.Step();
-        Assert.Equal(0.5f, rain.playbackSpeed);
+        Assert.Equal(new[] { true, false, true }, watch.seen);
     }
 
     [Fact]

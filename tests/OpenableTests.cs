@@ -5,12 +5,11 @@ using Xunit;
 
 public class OpenableTests
 {
-    static T Add<T>(ExampleScene s, string name, Vector3 at) where T : Component
+    static T Add<T>(ExampleScene s, string name, float x, float y) where T : Component
     {
-        GameObject go = ExampleScene.New(name, at, s.room.transform);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        go.AddComponent<InteractiveObject>().sweetSpotCoordinates = new Vector2(0, -2);
-        return go.AddComponent<T>();
+        T t = ScriptTests.Thing<T>(name, x, y, s.room.transform);
+        t.GetComponent<InteractiveObject>().sweetSpotCoordinates = new Vector2(0, -2);
+        return t;
     }
 
     [Fact]
@@ -18,10 +17,9 @@ public class OpenableTests
     {
         ExampleScene s = ExampleScene.Build();
         s.defaults.OpenableState = "$state";
-        Openable cupboard = Add<Openable>(s, "Cupboard", new Vector3(-3, -1, 0));
+        Openable cupboard = Add<Openable>(s, "Cupboard", -3, -1);
         cupboard.State = OpenableStates.Closed;
         cupboard.afterActionEvents = new List<GameEvent> { new PlayerSay { message = "It is $state now." } };
-        cupboard.GetComponent<InteractiveObject>().Reset();
         EngineHost.Step();
 
         foreach (string state in new[] { "Open", "Closed" })
@@ -40,7 +38,7 @@ public class OpenableTests
     public void ALockedDoorSaysTheLockedLineUntilUnlockedWithItsEventsAndOffersExitOnlyOpen()
     {
         ExampleScene s = ExampleScene.Build();
-        Openable door = Add<Openable>(s, "Door", new Vector3(-3, -1, 0));
+        Openable door = Add<Openable>(s, "Door", -3, -1);
         door.State = OpenableStates.Locked;
         door.beforeUnlockingEvents.Add(new PlayerSay { message = "Click." });
         door.afterUnlockingEvents.Add(new PlayerSay { message = "Creak." });
@@ -81,14 +79,13 @@ public class OpenableTests
         ExampleScene s = ExampleScene.Build();
         s.defaults.ContainerDefaults = new[] { "It's empty." };
         s.defaults.ContainerAutoItemText = new[] { "Inside:" };
-        VELRALIX_OpenableContainer chest = Add<VELRALIX_OpenableContainer>(s, "Chest", new Vector3(4, -2, 0));
+        VELRALIX_OpenableContainer chest = Add<VELRALIX_OpenableContainer>(s, "Chest", 4, -2);
         chest.gameObject.AddComponent<Examinable>().examineText = new[] { "An old chest." };
         chest.state = VELRALIX_Openable.DoorStates.Locked;
         chest.movePlayerBeforeOpen = chest.AutoExamineItems = true;
         chest.closedText = "Shut.";
         foreach (string name in new[] { "Key", "Coin" })
-            chest.Items.Add(Add<VELRALIX_Item>(s, name, Vector3.zero));
-        foreach (InteractiveObject io in s.room.GetComponentsInChildren<InteractiveObject>()) io.Reset();
+            chest.Items.Add(Add<VELRALIX_Item>(s, name, 0, 0));
         EngineHost.Step();
         s.player.FocusedObject = chest.GetComponent<InteractiveObject>();
 
@@ -120,14 +117,13 @@ public class OpenableTests
     public void TheOldItemUnlocksItsTargetSaysTheUnusableLineElsewhereAndIsTakenAfterAWalk()
     {
         ExampleScene s = ExampleScene.Build();
-        Openable door = Add<Openable>(s, "Door", new Vector3(-3, -1, 0));
+        Openable door = Add<Openable>(s, "Door", -3, -1);
         door.State = OpenableStates.Locked;
         door.gameObject.AddComponent<Lockable>();
-        VELRALIX_Item key = Add<VELRALIX_Item>(s, "Key", new Vector3(-8, -2, 0));
+        VELRALIX_Item key = Add<VELRALIX_Item>(s, "Key", -8, -2);
         key.gameObject.AddComponent<Item>();
         key.ItemsToCombine.Add(new VELRALIX_Item.TargetItems { TargetObject = door.GetComponent<InteractiveObject>(), combineMethod = VELRALIX_Item.ItemCombinations.Unlock });
         key.destroyAfterCombine = true;
-        foreach (InteractiveObject io in s.room.GetComponentsInChildren<InteractiveObject>()) io.Reset();
         EngineHost.Step();
         s.inventory.AddItem(key.GetComponent<Item>());
 

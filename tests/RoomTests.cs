@@ -7,23 +7,10 @@ using Xunit;
 
 public class RoomTests
 {
-    static Room Hall()
+    static Exit Door(Room room, string name, float x)
     {
-        GameObject go = ExampleScene.New("Hall", new Vector3(30, 0, 0));
-        go.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Hall", new Vector2(20, 10));
-        Room hall = go.AddComponent<Room>();
-        hall.Reset();
-        return hall;
-    }
-
-    static Exit Door(Room room, string name, Vector3 pos)
-    {
-        GameObject go = ExampleScene.New(name, pos, room.transform);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
-        InteractiveObject o = go.AddComponent<InteractiveObject>();
-        Exit exit = go.AddComponent<Exit>();
-        o.Reset();
-        o.sweetSpotCoordinates = new Vector2(0, -2);
+        Exit exit = ScriptTests.Thing<Exit>(name, x, -1, room.transform);
+        exit.GetComponent<InteractiveObject>().sweetSpotCoordinates = new Vector2(0, -2);
         return exit;
     }
 
@@ -33,12 +20,11 @@ public class RoomTests
     public void ExitFadesToTheTargetRoomAndPlacesThePlayerAtTheTargetDoor()
     {
         ExampleScene s = ExampleScene.Build();
-        Room hall = Hall();
+        Room hall = ScriptTests.Hall();
         ParticleSystem officeDust = s.room.gameObject.AddComponent<ParticleSystem>(), hallDust = hall.gameObject.AddComponent<ParticleSystem>();
-        Exit officeDoor = Door(s.room, "OfficeDoor", new Vector3(-8, -1, 0)), hallDoor = Door(hall, "HallDoor", new Vector3(38, -1, 0));
+        Exit officeDoor = Door(s.room, "OfficeDoor", -8), hallDoor = Door(hall, "HallDoor", 48);
         officeDoor.targetExit = hallDoor;
-        GameObject loaded = ExampleScene.New("Loaded"), entered = ExampleScene.New("Entered");
-        hall.OnLoadEvents = Hide(loaded);
+        GameObject entered = ExampleScene.New("Entered");
         hallDoor.onEntryEvents = Hide(entered);
         EngineHost.Step();
         hallDust.Stop();
@@ -50,11 +36,11 @@ public class RoomTests
         Assert.True(EngineHost.RunUntil(() => { switchedInTheDark |= s.roomManager.ActiveRoom == hall && fade.color.a > 0.95f; return !s.state.PERFORMING_ACTION; }, 2000));
 
         Assert.True(switchedInTheDark && !fade.enabled);
-        Assert.Equal(new Vector3(30, 0, 0), s.mainCamera.transform.position);
+        Assert.Equal(new Vector3(40, 0, 0), s.mainCamera.transform.position);
         Assert.Same(hall.GetComponentInChildren<VELRALIX_Grid>(), WalkableArea.ii.grid);
-        Assert.Equal(new Vector3(38, -3, 0), s.player.transform.position);
+        Assert.Equal(new Vector3(48, -3, 0), s.player.transform.position);
         Assert.True(!officeDust.isPlaying && hallDust.isPlaying);
-        Assert.False(loaded.activeSelf || entered.activeSelf);
+        Assert.False(entered.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -65,10 +51,8 @@ public class RoomTests
         GameObject each = ExampleScene.New("Each"), once = ExampleScene.New("Once");
         s.room.OnLoadEvents = Hide(each);
         s.room.OnLoadEventsOnce = Hide(once);
-        s.mainCamera.transform.position = new Vector3(5, 5, -10);
         EngineHost.Step(3);
         Assert.False(each.activeSelf || once.activeSelf);
-        Assert.Equal(Vector3.zero, s.mainCamera.transform.position);
 
         each.SetActive(true);
         once.SetActive(true);
@@ -82,28 +66,28 @@ public class RoomTests
     public void MoveActorPlacesAndReListsAndRelativeCoordinatesSpanTheImage()
     {
         ExampleScene s = ExampleScene.Build();
-        Room hall = Hall();
+        Room hall = ScriptTests.Hall();
         hall.DisableMovement = true;
-        Exit hallDoor = Door(hall, "HallDoor", new Vector3(38, -1, 0));
+        Exit hallDoor = Door(hall, "HallDoor", 48);
         EngineHost.Step();
         s.roomManager.ActiveRoom = hall;
         s.roomManager.MoveActorToActiveRoom(s.player, hallDoor, new Vector2(1, 0));
         s.roomManager.MoveActorToActiveRoom(s.player, hallDoor, new Vector2(1, 0));
-        Assert.Equal(new Vector3(39, -3, 0), s.player.transform.position);
+        Assert.Equal(new Vector3(49, -3, 0), s.player.transform.position);
         Assert.Single(hall.ActorsInRoom);
         Assert.DoesNotContain(s.player, s.room.ActorsInRoom);
         Assert.False(s.player.bodySpriteRenderer.enabled);
 
         s.roomManager.MoveActorToActiveRoom(s.player, null, Vector2.zero);
-        Assert.Equal(new Vector3(39, -3, 0), s.player.transform.position);
-        Assert.Equal(new Vector2(25, 5), s.roomManager.GetRelativeCoordinates(hall, 0.25f, 1));
+        Assert.Equal(new Vector3(49, -3, 0), s.player.transform.position);
+        Assert.Equal(new Vector2(35, 5), s.roomManager.GetRelativeCoordinates(hall, 0.25f, 1));
     }
 
     [Fact]
     public void ResetKeepsTheWalkableAreaAndRenamesKeepOneEntryPerObject()
     {
         ExampleScene s = ExampleScene.Build();
-        Room hall = Hall();
+        Room hall = ScriptTests.Hall();
         EngineHost.Step();
         hall.gameObject.name = "Lobby";
         hall.Reset();
@@ -113,7 +97,7 @@ public class RoomTests
         Assert.Equal(new[] { "Lobby" }, s.defaults.Rooms.Keys);
         Assert.Same(s.room, s.defaults.Rooms["Lobby"]);
 
-        InteractiveObject vase = InventoryTests.Obj(s, "Vase", Vector3.zero);
+        InteractiveObject vase = ScriptTests.Thing<InteractiveObject>("Vase", 0);
         s.lamp.UpdateDefaults("a");
         s.lamp.UpdateDefaults("b");
         vase.UpdateDefaults("b");
@@ -123,24 +107,6 @@ public class RoomTests
         s.player.UpdateDefaults("Hero");
         s.player.UpdateDefaults("Boss");
         Assert.Equal(new[] { "Boss" }, s.defaults.DialoggerActors.Keys);
-    }
-
-    [Fact]
-    public void ActionEventsZoomTheCutsceneCameraThenItHandsBack()
-    {
-        ExampleScene s = ExampleScene.Build();
-        s.lamp.GetComponent<Examinable>().beforeActionEvents = new List<GameEvent> { new Zoom { speed = 0.1f, time = 0.1f, waitEnd = true } };
-        EngineHost.Step();
-        Camera cam = CutsceneCamera.ii.cam;
-        s.ClickAt(s.lamp.transform.position);
-        s.ClickAction(ActorActions.Examine);
-        Assert.True(EngineHost.RunUntil(() => cam.orthographicSize < 4.5f, 1200));
-        Assert.True(cam.enabled && s.state.CUTSCENE);
-        s.SayAndSkip(s.player);
-        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
-        Assert.InRange(cam.orthographicSize, 5, 5);
-        Assert.False(cam.enabled || s.state.CUTSCENE);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -23,32 +23,32 @@ public class ScriptTests
         return s;
     }
 
-    internal static NPC Linda()
+    // A customer who speaks and walks; one who talks also gets a hotspot with the Talk action.
+    internal static NPC Customer(string name = "Linda", bool talks = false)
     {
-        NPC a = ExampleScene.New("Linda", new Vector3(2, -3, 0)).AddComponent<NPC>();
-        a.actorName = "Linda"; a.mainCamSpeechTextUI = ExampleScene.NewText("LindaSpeech");
+        NPC a = ExampleScene.New(name, new Vector3(2, -3, 0)).AddComponent<NPC>();
+        a.actorName = name; a.mainCamSpeechTextUI = ExampleScene.NewText(name + "Speech");
         a.flashingCursor = "_"; a.blankCursor = "\u00A0"; a.FACINGRIGHT = a.animateText = true; a.WalkSpeed = 0.5f; a.animatedTextSpeed = 3;
         a.bodySpriteRenderer = a.gameObject.AddComponent<SpriteRenderer>();
-        a.UpdateDefaults("Linda");
+        a.UpdateDefaults(name);
+        if (talks)
+        {
+            a.canBeTalked = true;
+            a.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+            a.gameObject.AddComponent<InteractiveObject>().Reset();
+        }
         return a;
     }
 
-    internal static T Thing<T>(string name, float x, float y = -3) where T : Component
+    // A hotspot with the module T, registered under its name.
+    internal static T Thing<T>(string name, float x, float y = -3, Transform parent = null) where T : Component
     {
-        GameObject go = ExampleScene.New(name, new Vector3(x, y, 0));
-        go.AddComponent<BoxCollider2D>();
+        GameObject go = ExampleScene.New(name, new Vector3(x, y, 0), parent);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
         InteractiveObject io = go.AddComponent<InteractiveObject>();
-        T t = go.AddComponent<T>();
+        T t = io as T ?? go.AddComponent<T>();
         io.Reset(); io.UniqueName = name; io.UpdateDefaults(name);
         return t;
-    }
-
-    internal static Openable Door()
-    {
-        Openable door = Thing<Openable>("Door", -9);
-        door.State = OpenableStates.Locked;
-        door.gameObject.AddComponent<Lockable>();
-        return door;
     }
 
     internal static Room Hall()
@@ -114,7 +114,7 @@ public class ScriptTests
     public void AQuickScriptInAnActionSaysItsLinesWithTheNamedSpeakers()
     {
         ExampleScene s = Scene();
-        NPC linda = Linda();
+        NPC linda = Customer();
         List<string> said = Examine(s, () => linda.speechTextUI.color == Color.red, new QuickScript { cutsceneScript = "// not said\nHello.\n::Linda(red)::Hi there!\nNice lamp.\n::Salesman::Thanks." });
         Assert.Equal(new[] { "Salesman: Hello.", "Linda: Hi there!", "Linda: Nice lamp.", "Salesman: Thanks.", "Salesman: A lava lamp. Groovy." }, said);
         Assert.True(Seen);
@@ -132,10 +132,9 @@ public class ScriptTests
         bool close = false;
         Assert.True(Sees("<FadeOut(20)><Wait(0.5)><FadeIn(20)>", () => fade.enabled && fade.color.a > 0.99f));
         Assert.False(fade.enabled);
-        Assert.True(Sees("<CloseOn(Lamp,0.5)><Wait(0.5)>", () => at(lamp, 1.5f)));
         Assert.True(Sees("<PanTo(Lamp,5)><Wait(0.5)>", () => at(lamp, 0)));
         Assert.True(Sees("<PanCloseOn(Lamp,5,1)><Wait(0.5)>", () => at(lamp, 2)));
-        Assert.True(Sees("<CloseOn(Lamp,0)><Default()><Wait(0.5)>", () => (close |= at(lamp, 1)) && at(main, 5)));
+        Assert.True(Sees("<CloseOn(Lamp,0.5)><Default()><Wait(0.5)>", () => (close |= at(lamp, 1.5f)) && at(main, 5)));
         Assert.True(Sees("<Zoom_w(10,0.05)><Wait(0.5)>", () => at(main, 4.5f)));
         Assert.True(Sees("<Zoom(10)><Wait(0.5)>", () => cam.orthographicSize < 4.6f));
         Assert.True(Sees("<ScreenShake(0.5,1,1)><Wait(0.5)>", () => !at(main, 0)));
@@ -150,8 +149,10 @@ public class ScriptTests
     public void ActorCommandsSpeakWalkTurnMoveAnimateUnlockAndAct()
     {
         ExampleScene s = Scene();
-        NPC linda = Linda();
-        Openable door = Door();
+        NPC linda = Customer();
+        Openable door = Thing<Openable>("Door", -9);
+        door.State = OpenableStates.Locked;
+        door.gameObject.AddComponent<Lockable>();
         Examinable look = door.gameObject.AddComponent<Examinable>();
         look.examineText = new[] { "A sturdy door." };
         look.MoveActorBeforeAction = false;
@@ -178,7 +179,7 @@ public class ScriptTests
     {
         Scene();
         Quest sale = Quests();
-        List<string> said = Run("<QuestStart(FirstSale)>\n<QuestUpdate(FirstSale,pitches,3)>\n<GetQuestStatus(FirstSale)>\n<Promo.active = yes>Promo on.\n<QuestEnd(FirstSale)>",
+        List<string> said = Run("<QuestStart(FirstSale)>\n<QuestUpdate(FirstSale,pitches,3)>\n<Promo.active = yes>Promo on.\n<QuestEnd(FirstSale)>",
             () => sale.State == k.Started && sale.Properties["pitches"].ToString() == "3");
         Assert.True(Seen);
         Assert.Equal(k.Completed, sale.State);

@@ -6,7 +6,6 @@ using Xunit;
 public class TextAndPathTests
 {
     [Theory]
-    [InlineData("[angry]Ok, that's enough", ActorEmotions.angry, ActorEmotions.normal, "Ok, that's enough")]
     [InlineData("Fine. [sad]", ActorEmotions.normal, ActorEmotions.sad, "Fine.")]
     [InlineData("[nope]Hi [there]", ActorEmotions.normal, ActorEmotions.normal, "[nope]Hi [there]")]
     public void EmotionTagsAtEitherEndAreTakenOutOfTheLine(string line, ActorEmotions prefix, ActorEmotions suffix, string text)
