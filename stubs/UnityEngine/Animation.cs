@@ -3,10 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AnimationClip : Object
-    {
-        public float length;
-    }
+    public class AnimationClip : Object { }
 
     public struct AnimatorClipInfo
     {
@@ -17,9 +14,6 @@ namespace UnityEngine
     {
         internal string name;
         public int shortNameHash => Animator.StringToHash(name);
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string n) => n == name;
     }
 
     public abstract class StateMachineBehaviour : Object
@@ -40,7 +34,6 @@ namespace UnityEngine
 
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly List<string> triggers = new List<string>();
         readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         string state;
@@ -52,8 +45,6 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetInteger(string name, int value) => ints[name] = value;
         public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         /// <summary>Stays set until the next frame's update consumes it through Transitions (unmapped ones stay set).</summary>
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void ResetTrigger(string name) => triggers.Remove(name);
@@ -66,13 +57,7 @@ namespace UnityEngine
             return (int)h;
         }
 
-        float Length(string s) => ClipLengths.TryGetValue(s, out float l) ? l : 0f;
-
-        AnimatorStateInfo Info(string s)
-        {
-            float l = Length(s);
-            return new AnimatorStateInfo { name = s, length = l, normalizedTime = l > 0f ? (Time.time - enteredAt) / l : 0f };
-        }
+        static AnimatorStateInfo Info(string s) => new AnimatorStateInfo { name = s };
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(CurrentState);
 
@@ -80,7 +65,6 @@ namespace UnityEngine
         {
             string s = CurrentState;
             if (!clips.TryGetValue(s, out AnimationClip clip)) clips[s] = clip = new AnimationClip { name = s };
-            clip.length = Length(s);
             return new[] { new AnimatorClipInfo { clip = clip } };
         }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake = true;
         public float pitch = 1f;
-        public float volume = 1f;
 
         bool playing, started;
         float playEnd, oneShotEnd = float.NegativeInfinity;
@@ -49,8 +48,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
-        public override string ToString() => text;
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object x ? this == x : o is null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().FullName + ")";
         internal Object CloneRaw() => (Object)MemberwiseClone();
 
         /// <summary>Components (or game objects) on active game objects, in creation order.</summary>
@@ -34,12 +33,9 @@ namespace UnityEngine
             : EngineHost.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray<Object>();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
-        public static Object Instantiate(Object original) => EngineHost.Clone(original);
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original);
         public static void Destroy(Object obj) => EngineHost.DestroyNow(obj);
-        public static void Destroy(Object obj, float t) { if (t <= 0f) Destroy(obj); else EngineHost.delayed.Add((obj, EngineHost.time + t)); }
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
     }
 
@@ -69,8 +65,6 @@ namespace UnityEngine
             EngineHost.HierarchyChanged(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public static GameObject FindGameObjectWithTag(string tag) =>
             EngineHost.objects.FirstOrDefault(g => !g.destroyed && g.tag == tag && g.activeInHierarchy);
 
@@ -93,7 +87,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default; }
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponentInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().ToArray();
         public T GetComponentInParent<T>()
@@ -116,11 +109,9 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -141,16 +132,14 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartRoutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
         {
             var m = EngineHost.FindMethod(GetType(), methodName, typeof(MonoBehaviour));
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return EngineHost.StartRoutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+            return EngineHost.StartRoutine(this, (IEnumerator)m.Invoke(this, null));
         }
         public void StopCoroutine(IEnumerator routine) => EngineHost.StopRoutines(this, c => c.root == routine);
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopRoutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => EngineHost.StopRoutines(this, c => c.method == methodName);
         public void StopAllCoroutines() => EngineHost.StopRoutines(this, c => true);
         public static void print(object message) => Debug.Log(message);
     }
@@ -200,7 +189,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int waitFrame;
@@ -220,7 +208,6 @@ namespace UnityEngine
     [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
     public class SerializeField : Attribute { }
-    public class HideInInspector : Attribute { }
     public class ExecuteInEditMode : Attribute { }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]

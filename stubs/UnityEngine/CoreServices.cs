@@ -35,7 +35,8 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) => System.Console.WriteLine("DrawRay " + start + " " + dir);
+        /// <summary>Drawn in the editor only: nothing here.</summary>
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     /// <summary>Nothing is drawn.</summary>

@@ -1,17 +1,7 @@
-// Stand-in for the Unity engine (not the engine itself): the host side. A host builds a scene in code
-// (new GameObject, AddComponent, set fields), then steps frames and feeds input:
-//   EngineHost.Reset()                         destroy every object; time, frame, input, screen, scene name, Log back to start
-//   EngineHost.Step(int frames = 1)            run frames of 1/60 s each
-//   EngineHost.StepSeconds(float seconds)      run as many frames as the simulated seconds take
-//   EngineHost.RunUntil(Func<bool> cond, int maxFrames = 600)  step until cond holds; false if it never did
-//   EngineHost.SetMousePosition(Vector3 screen), Click(int button = 0), Click(Vector3 screen, int button = 0),
-//   EngineHost.KeyDown(string key) (alias PressKey), SetAxis(string axis, float value), SetScreenSize(int w, int h)
-//   EngineHost.Log (every Debug line), EngineHost.Exceptions (exceptions thrown by scripts; they are printed and the frame goes on)
-// Clicks and keys last for the next frame step only; an axis keeps its value until set again.
-// Components added outside a step get Awake/OnEnable at the next step, so the host sets inspector values first.
-// One step: pending Awake/OnEnable, Start, Update, coroutines (null, false, WaitForSeconds, finished Coroutine),
-// LateUpdate, Component.OnEngineFrame, WaitForEndOfFrame coroutines. Magic methods are found by name on the most
-// derived class declaring one. Destroy is immediate. A stopped or killed coroutine counts as finished for those waiting on it.
+// Stand-in for the Unity engine (not the engine itself): the host API. A host builds a scene in code
+// (new GameObject, AddComponent, set fields), then calls EngineHost.Step/StepSeconds/RunUntil to run frames
+// of 1/60 s and feeds input with Click, KeyDown and SetAxis; Reset starts over. Log holds every Debug line,
+// Exceptions what scripts threw. Clicks and keys last one step; components added outside a step wake at the next.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(Object obj, double at)> delayed = new List<(Object, double)>();
         internal static double time;
         internal static int frame;
         static bool stepping;
@@ -39,7 +28,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) g.destroyed = true;
             foreach (Component c in components) c.destroyed = true;
             foreach (Coroutine co in coroutines) co.done = true;
-            objects.Clear(); components.Clear(); coroutines.Clear(); delayed.Clear();
+            objects.Clear(); components.Clear(); coroutines.Clear();
             time = 0; frame = 0;
             Input.buttonsDown.Clear(); Input.keysDown.Clear(); Input.axes.Clear(); Input.mousePosition = default;
             Screen.width = 1920; Screen.height = 1080;
@@ -59,9 +48,7 @@ namespace UnityEngine
         public static void Click(int button = 0) => Input.buttonsDown.Add(button);
         public static void Click(Vector3 screen, int button = 0) { SetMousePosition(screen); Click(button); }
         public static void KeyDown(string key) => Input.keysDown.Add(key);
-        public static void PressKey(string key) => KeyDown(key);
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 
         static void StepOne()
         {
@@ -70,7 +57,6 @@ namespace UnityEngine
             {
                 frame++;
                 time = frame / 60.0;
-                foreach (var d in delayed.Where(d => d.at <= time + 1e-6).ToArray()) { delayed.Remove(d); DestroyNow(d.obj); }
                 Component[] all = components.ToArray();
                 foreach (Component c in all) c.lcPending = false;
                 foreach (Component c in all) Refresh(c);
@@ -156,7 +142,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
@@ -164,7 +150,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, method = method };
+            var co = new Coroutine { owner = owner, root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Run(co);

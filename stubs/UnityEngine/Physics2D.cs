@@ -99,9 +99,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -123,16 +121,9 @@ namespace UnityEngine
                 if (!Usable(c, layerMask)) continue;
                 float t = c.OverlapPoint(origin) ? 0f : moving ? c.RayEntry(origin, d) : -1f;
                 if (t < 0f || t > distance || (hit.collider != null && t >= hit.distance)) continue;
-                hit = new RaycastHit2D { collider = c, point = origin + d * t, distance = t };
+                hit = new RaycastHit2D { collider = c, distance = t };
             }
             return hit;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-                if (Usable(c, layerMask) && c.OverlapPoint(point)) return c;
-            return null;
         }
     }
 }

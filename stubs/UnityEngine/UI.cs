@@ -9,8 +9,8 @@ namespace UnityEngine
         /// <summary>The position relative to the anchor, kept as localPosition's x and y.</summary>
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        /// <summary>sizeDelta centred on the pivot.</summary>
-        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
+        /// <summary>sizeDelta centred on the pivot; only its width is kept.</summary>
+        public Rect rect => new Rect { width = sizeDelta.x };
     }
 
     public class Canvas : Behaviour { }
@@ -29,8 +29,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }
@@ -58,9 +56,8 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        Image _image;
-        /// <summary>The button's target graphic: its own Image unless set.</summary>
-        public Image image { get => _image != null ? _image : GetComponent<Image>(); set => _image = value; }
+        /// <summary>The button's target graphic: its own Image.</summary>
+        public Image image => GetComponent<Image>();
     }
 
     public class GraphicRaycaster : MonoBehaviour { }
