@@ -127,8 +127,11 @@ public class CutsceneTests
             new QuestUpdate { quest = "FirstSale", property = "pitches", value = "3" },
             new QuestEnd { quest = "FirstSale" },
             new FadeOut { fadeTime = 25 }, new FadeIn { fadeTime = 25 }, new CloseOn { baseObject = s.lamp },
-            new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 0.2f } } });
+            new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new Wait { time = 0.2f } } },
+            // These warn and stop, and the action still goes on.
+            new Unlock(), new Unlock { baseObject = s.lamp }, new SetActiveRoomFading(), new Animate(), new PanTo());
         Assert.Equal(new[] { "Salesman: A lava lamp. Groovy.", "Salesman: Done." }, said);
+        Assert.Contains("Warning: Object is not Lockable!", EngineHost.Log);
         Assert.True(ScriptTests.Seen);
         Assert.False(s.state.CUTSCENE);
         Assert.Equal(5, CutsceneCamera.ii.cam.orthographicSize);

@@ -13,12 +13,11 @@ public class DialogueTests
     VELRALIX_DialogueGUI gui;
     NPC_Spawneer spawner;
 
-    // The shop as the game's scene holds it: two customers sent in by the spawner, the choice buttons, and lines
-    // that keep the game busy while they are spoken (the dialogue waits on that).
+    // The shop as the game's scene holds it: two customers sent in by the spawner and the choice buttons. Lines
+    // don't keep the game busy (stopMovementWhenTalking off), so the dialogue waits for each line itself.
     ExampleScene Shop(string json)
     {
         ExampleScene s = ExampleScene.Build();
-        s.options.stopMovementWhenTalking = true;
         linda = Customer("Linda", json);
         bob = Customer("Bob", "[]");
         s.player.UpdateDefaults("Salesman");
@@ -93,13 +92,14 @@ public class DialogueTests
     }
 
     [Theory]
-    [InlineData("0", "3", 3, "Bob", 0)]   // a 0 ends the bonus: 3 stays 3, and the sale sends the next customer in
-    [InlineData("2", "1", 1, "Linda", 1)] // 2 doubles to 4, then a 1 is a failed sale: the customer stays
-    public void SetNodesScoreTheSaleAndDoubleItWhileTheBonusHolds(string first, string last, int score, string current, int failed)
+    [InlineData("0", "3", 3, "Bob", 0, true)]    // a 0 ends the bonus: 3 stays 3, and the sale sends the next customer in
+    [InlineData("2", "1", 1, "Linda", 1, false)] // 2 doubles to 4, then a 1 is a failed sale: the customer stays
+    public void SetNodesScoreTheSaleAndDoubleItWhileTheBonusHolds(string first, string last, int score, string current, int failed, bool deadEndEnds)
     {
         ExampleScene s = Shop(@"[{""id"":""00000"",""type"":""Set"",""variable"":""score"",""value"":""" + first + @""",""next"":""00001""},
             {""id"":""00001"",""type"":""Set"",""variable"":""score"",""value"":""" + last + @"""}]");
-        s.options.DeadEndDialoggerNodesEndsDialog = true;
+        // The dead end comes before any menu, so it ends the talk whatever the option says.
+        s.options.DeadEndDialoggerNodesEndsDialog = deadEndEnds;
         Talk(s);
         Assert.True(EngineHost.RunUntil(() => !s.state.DIALOG, 600));
         Assert.Equal(score, spawner.customers[0].score);

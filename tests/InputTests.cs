@@ -62,13 +62,16 @@ public class InputTests
     [InlineData(Examinable.examineType.LinearText, "", "Nothing special.|Nothing special.|Nothing special.")]
     [InlineData(Examinable.examineType.LinearThenLastText, "A|B", "A|B|B")]
     [InlineData(Examinable.examineType.LinearThenRandomText, "A|B", "A|B|Nothing special.")]
-    [InlineData(Examinable.examineType.RandomText, "A|B", "Nothing special.|Nothing special.|Nothing special.")]
+    [InlineData(Examinable.examineType.RandomText, "A|B", "C|C|C", "C")]
     [InlineData(Examinable.examineType.Event, "A|B", "||")]
-    public void RightClicksExamineByTheExamineMode(Examinable.examineType mode, string texts, string expected)
+    public void RightClicksExamineByTheExamineMode(Examinable.examineType mode, string texts, string expected, string randomText = null)
     {
         ExampleScene s = ExampleScene.Build();
         Examinable examinable = s.lamp.GetComponent<Examinable>();
         examinable.examineBehaviour = mode;
+        // Without its own random lines the object uses the defaults.
+        examinable.useRandomDefaultsTexts = randomText == null;
+        examinable.RandomText = new[] { randomText };
         examinable.examineText = texts == "" ? new string[0] : texts.Split('|');
         examinable.MoveActorBeforeAction = false;
         s.player.animateText = false;
@@ -157,6 +160,7 @@ public class InputTests
         s.player.Say("one two three four five six");
         EngineHost.StepSeconds(1.9f);
         Assert.Equal("one two three four five six", s.player.speechTextUI.text);
+        Assert.True(s.player.TALKING);
         EngineHost.StepSeconds(0.2f);
         Assert.False(s.player.TALKING);
         Assert.Equal("", s.player.speechTextUI.text);

@@ -22,20 +22,26 @@ public class InventoryTests
         s.lamp.GetComponent<Item>().onTakeEvents = new List<GameEvent> { new GameObjectVisibility { gameObject = sign } };
         EngineHost.Step();
         for (int i = 0; i < 3; i++) s.inventory.AddItem(ExampleScene.New("Junk" + i).AddComponent<Item>());
+        void TakeLamp()
+        {
+            s.ClickAt(s.lamp.transform.position);
+            s.ClickAction(ActorActions.Take);
+            s.SayAndSkip(s.player);
+            Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+        }
+        TakeLamp();
+        // Full: the lamp stays where it is and can be taken again.
+        Assert.Equal("I can't carry any more objects!", s.SayAndSkip(s.player));
+        Assert.Equal(new Vector3(6, -1, 0), s.lamp.transform.position);
+        Assert.False(s.lamp.GetComponent<Item>().Taken);
         s.inventory.RemoveItemAtIndex(1);
-        s.ClickAt(s.lamp.transform.position);
-        s.ClickAction(ActorActions.Take);
-        s.SayAndSkip(s.player);
-        Assert.True(EngineHost.RunUntil(() => !s.state.PERFORMING_ACTION));
+        TakeLamp();
 
         Assert.Equal("Junk0 (Junk0) | Lamp (Lamp) | Junk2 (Junk2)", s.Slots());
         Assert.Equal("LampIcon", s.inventory.slots[1].itemSpriteGO.GetComponent<Image>().sprite.name);
         Assert.Equal(new Vector3(100, 100, 0), s.lamp.transform.position);
         Assert.False(sign.activeSelf);
-
-        s.inventory.AddItem(ExampleScene.New("Box").AddComponent<Item>());
-        Assert.Equal("I can't carry any more objects!", s.WaitForLine(s.player));
-        Assert.Equal(1, s.lamp.GetComponent<Item>().GetInventorySlot());
+        Assert.True(s.lamp.GetComponent<Item>().Taken);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -54,9 +54,6 @@ public class OpenableTests
         Assert.Equal("It's locked.", s.SayAndSkip(s.player));
         Assert.Equal(OpenableStates.Locked, door.State);
 
-        Unlock notLockable = new Unlock { baseObject = s.lamp };
-        CutsceneController.ii.StartCoroutine(notLockable.IExecute());
-        Assert.Contains("Warning: Object is not Lockable!", EngineHost.Log);
         Unlock unlock = new Unlock { baseObject = io };
         CutsceneController.ii.StartCoroutine(unlock.IExecute());
         Assert.Equal("Click.", s.WaitForLine(s.player));
@@ -65,7 +62,6 @@ public class OpenableTests
         Assert.Equal("Creak.", s.SayAndSkip(s.player));
         Assert.Equal(OpenableStates.Closed, door.State);
         Assert.True(EngineHost.RunUntil(() => unlock.isDone));
-        Assert.False(notLockable.isDone);
 
         door.State = OpenableStates.Open;
         io.Reset();

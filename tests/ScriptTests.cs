@@ -179,11 +179,12 @@ public class ScriptTests
     {
         Scene();
         Quest sale = Quests();
-        List<string> said = Run("<QuestStart(FirstSale)>\n<QuestUpdate(FirstSale,pitches,3)>\n<Promo.active = yes>Promo on.\n<QuestEnd(FirstSale)>",
-            () => sale.State == k.Started && sale.Properties["pitches"].ToString() == "3");
+        // The update meets FirstSale's condition, so it ends; QuestEnd ends the quest the tag made.
+        List<string> said = Run("<QuestStart(FirstSale)>\n<QuestUpdate(FirstSale,sold,true)>\n<Promo.active = yes>Promo on.\n<QuestEnd(Promo)>",
+            () => sale.State == k.Started);
         Assert.True(Seen);
         Assert.Equal(k.Completed, sale.State);
-        Assert.NotNull(QuestManager.ii.GetQuest("Promo"));
+        Assert.Equal(k.Completed, QuestManager.ii.GetQuest("Promo").State);
         Assert.Equal(new[] { "Salesman: Promo on." }, said);
     }
 
