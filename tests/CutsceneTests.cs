@@ -55,10 +55,10 @@ public class CutsceneTests
             for (int i = 0; i < 4; i++) if (at[i] < 0 && now[i]) at[i] = Time.time;
             Vector2 cam = CutsceneCamera.ii.transform.position;
             shook |= at[1] < 0 && cam != Vector2.zero;
-            panned |= Vector2.Distance(cam, s.lamp.transform.position) < 0.1f;
+            panned |= ScriptTests.Distance(cam, s.lamp.transform.position) < 0.1f;
             return waved |= anim.CurrentState == "Wave";
         });
-        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, new Vector2(-2, -3)) < 0.3f);
         Assert.InRange(at[1] - at[0], 3, 3.6);
         Assert.InRange(at[3] - at[2], 1, 1.2);
         Assert.Equal("Chime", audio.audioSource.clip.name);
@@ -162,7 +162,7 @@ public class CutsceneTests
         cinema.Execute();
         List<string> said = ScriptTests.Play(() => cinema.onLoadEvents[5].isDone);
         Assert.Equal(new[] { "Linda: Hi.", "Linda: Buy it.", "Salesman: Sure.", "Salesman: I can't do much without a customer." }, said);
-        Assert.True(Vector2.Distance(linda.transform.position, spot.position) < 0.3f && !linda.FACINGRIGHT);
+        Assert.True(ScriptTests.Distance(linda.transform.position, spot.position) < 0.3f && !linda.FACINGRIGHT);
 
         VELRALIX_Dialogue dialogue = linda.gameObject.AddComponent<VELRALIX_Dialogue>();
         TextAsset text = new TextAsset(System.IO.File.ReadAllText("Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
@@ -176,8 +176,8 @@ public class CutsceneTests
         Assert.Single(ScriptTests.Play(() => boombox.beforeActionEvents[0].isDone));
         Assert.Same(text, dialogue.DialogueText);
         Assert.True(linda.canBeTalked);
-        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(5, -2)) < 0.3f);
-        Assert.True(Vector2.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, new Vector2(5, -2)) < 0.3f);
+        Assert.True(ScriptTests.Distance(linda.transform.position, new Vector2(8, -2)) < 0.3f);
     }
 
     [Fact]
@@ -193,8 +193,8 @@ public class CutsceneTests
         bool closed = false, moved = false;
         List<string> said = ScriptTests.Examine(s, () =>
         {
-            closed |= Vector2.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
-            return moved |= closed && Vector2.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
+            closed |= ScriptTests.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
+            return moved |= closed && ScriptTests.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
         }, new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 },
             new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
         said.AddRange(ScriptTests.Play(() => s.player.CurrentRoom == hall && !s.state.PERFORMING_ACTION));

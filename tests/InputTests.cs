@@ -43,7 +43,7 @@ public class InputTests
         s.ClickAt(new Vector2(9.5f, 4.5f));
         Assert.Equal("Cabinet", s.popup.Title.text);
         Assert.Equal(new[] { "Examine", "Use", "Open", "Take", "Talk" }, s.PopupActions());
-        Assert.True(Vector2.Distance(s.popup.transform.position, new Vector2(9.5f - 4 / 3f, 4.5f - 4 / 3f)) < 0.01f);
+        Assert.True(ScriptTests.Distance(s.popup.transform.position, new Vector2(9.5f - 4 / 3f, 4.5f - 4 / 3f)) < 0.01f);
         Image button = s.popup.buttons[0].image;
         s.popup.OnButtonEnter(0);
         EngineHost.Step();
@@ -101,7 +101,7 @@ public class InputTests
         s.ClickAction(ActorActions.Examine);
 
         Assert.Equal("Let me see.", s.SayAndSkip(s.player));
-        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(4.5f, -3)) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, new Vector2(4.5f, -3)) < 0.3f);
         Assert.Equal("A lava lamp. Groovy.", s.SayAndSkip(s.player));
         Assert.True(s.player.FACINGRIGHT);
     }

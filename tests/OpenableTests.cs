@@ -89,7 +89,7 @@ public class OpenableTests
         Assert.Equal("An old chest.", s.SayAndSkip(s.player));
         chest.OpenClose();
         Assert.Equal("It's locked.", s.SayAndSkip(s.player));
-        Assert.True(Vector2.Distance(s.player.transform.position, chest.transform.position) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, chest.transform.position) < 0.3f);
         chest.Unlock();
         Assert.Equal("Unlocked.", s.SayAndSkip(s.player));
         chest.Unlock();
@@ -137,7 +137,7 @@ public class OpenableTests
 
         key.Take(s.player);
         Assert.Equal("BEFORE TAKE ANIMATION GOES HERE", s.SayAndSkip(s.player));
-        Assert.True(Vector2.Distance(s.player.transform.position, key.transform.position) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, key.transform.position) < 0.3f);
         Assert.Equal("AFTER TAKE ANIMATION GOES HERE", s.SayAndSkip(s.player));
         Assert.True(key.IsInInventory());
         Assert.Equal(new Vector3(100, 100, 0), key.transform.position);

@@ -108,14 +108,15 @@ public class ScriptTests
         return Play(() => !s.state.PERFORMING_ACTION && !CutsceneCamera.ii.cam.enabled, cond);
     }
 
-    static bool Near(Vector3 a, Vector3 b) => Vector2.Distance(a, b) < 0.05f;
+    static bool Near(Vector3 a, Vector3 b) => Distance(a, b) < 0.05f;
+    internal static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
     [Fact]
     public void AQuickScriptInAnActionSaysItsLinesWithTheNamedSpeakers()
     {
         ExampleScene s = Scene();
         NPC linda = Customer();
-        List<string> said = Examine(s, () => linda.speechTextUI.color == Color.red, new QuickScript { cutsceneScript = "// not said\nHello.\n::Linda(red)::Hi there!\nNice lamp.\n::Salesman::Thanks." });
+        List<string> said = Examine(s, () => linda.speechTextUI.color.Equals(Color.red), new QuickScript { cutsceneScript = "// not said\nHello.\n::Linda(red)::Hi there!\nNice lamp.\n::Salesman::Thanks." });
         Assert.Equal(new[] { "Salesman: Hello.", "Linda: Hi there!", "Linda: Nice lamp.", "Salesman: Thanks.", "Salesman: A lava lamp. Groovy." }, said);
         Assert.True(Seen);
     }
@@ -163,12 +164,12 @@ public class ScriptTests
         bool red = false, glowed = false, centred = false;
         List<string> said = Examine(s, () =>
         {
-            red |= linda.speechTextUI.color == Color.red; glowed |= anim.CurrentState == "Glowing";
+            red |= linda.speechTextUI.color.Equals(Color.red); glowed |= anim.CurrentState == "Glowing";
             return centred |= Near(s.lamp.transform.position, Vector3.zero);
         }, new QuickScript { cutsceneScript = script });
         Assert.Equal(new[] { "Linda: Hello", "Salesman: A sturdy door.", "Salesman: A lava lamp. Groovy." }, said);
         Assert.True(red && glowed && centred && !linda.FACINGRIGHT);
-        Assert.True(Vector2.Distance(linda.transform.position, new Vector2(4, -3)) < 0.3f);
+        Assert.True(Distance(linda.transform.position, new Vector2(4, -3)) < 0.3f);
         Assert.Equal("Off", anim.CurrentState);
         Assert.Equal(OpenableStates.Closed, door.State);
         Assert.True(Near(s.lamp.transform.position, new Vector2(-5, 0)));

@@ -14,9 +14,9 @@ public class WalkTests
         s.ClickAt(new Vector2(3, -3));
         Assert.True(EngineHost.RunUntil(() => !s.player.WALKING, 1200));
 
-        Assert.True(Vector2.Distance(s.player.transform.position, new Vector2(3, -3)) < 0.3f);
+        Assert.True(ScriptTests.Distance(s.player.transform.position, new Vector2(3, -3)) < 0.3f);
         Bounds desk = s.obstacle.GetComponent<BoxCollider2D>().bounds;
-        Assert.DoesNotContain(WalkableArea.ii.grid.path, node => desk.Contains(new Vector3(node.worldPosition.x, node.worldPosition.y, desk.center.z)));
+        Assert.DoesNotContain(WalkableArea.ii.grid.path, node => node.worldPosition.x > desk.min.x && node.worldPosition.x < desk.max.x && node.worldPosition.y > desk.min.y && node.worldPosition.y < desk.max.y);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
