@@ -71,7 +71,7 @@ public class InputTests
         examinable.examineBehaviour = mode;
         // Without its own random lines the object uses the defaults.
         examinable.useRandomDefaultsTexts = randomText == null;
-        examinable.RandomText = new[] { randomText };
+        if (randomText != null) examinable.RandomText = new[] { randomText };
         examinable.examineText = texts == "" ? new string[0] : texts.Split('|');
         examinable.MoveActorBeforeAction = false;
         s.player.animateText = false;
