@@ -52,8 +52,13 @@ public class InputTests
         Assert.Same(look.idle, button.sprite);
 
         s.ClickAt(s.lamp.transform.position);
+        Assert.Equal(new[] { "Examine", "Take" }, s.PopupActions());
         s.ClickAction(ActorActions.Examine);
         Assert.False(s.popup.IsOpen());
+        // A second popup is destroyed and leaves the first as the one in use.
+        ExampleScene.New("Popup2").AddComponent<ActionsPopup>();
+        EngineHost.Step();
+        Assert.Same(s.popup, ActionsPopup.ii);
         Assert.Empty(EngineHost.Exceptions);
     }
 

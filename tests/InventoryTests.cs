@@ -99,6 +99,9 @@ public class InventoryTests
         s.lamp.GetComponent<Examinable>().Reset();
         EngineHost.Step();
         s.lamp.GetComponent<Item>().AddToInventory();
+        s.lamp.Reset();
+        Assert.Equal(new[] { ActorActions.Examine, ActorActions.Combine }, s.lamp.allowedActions);
+        Assert.True(s.lamp.combinable);
         s.inventory.AddItem(ExampleScene.New("Junk").AddComponent<Item>());
         Transform slot0 = s.inventory.slots[0].slotGameObject.transform, slot1 = s.inventory.slots[1].slotGameObject.transform;
 

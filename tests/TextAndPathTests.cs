@@ -70,5 +70,12 @@ public class TextAndPathTests
         WalkableArea.ii.FindPath(new Vector2(-6, -3), new Vector2(3, 3));
         end = grid.path[grid.path.Count - 1];
         Assert.Equal(new Vector2(3.125f, -1.625f), end.worldPosition);
+
+        // The cheapest route: 38 straight steps and 2 diagonal ones.
+        WalkableArea.ii.FindPath(new Vector2(-8.875f, -4.375f), new Vector2(1.125f, -3.875f));
+        int cost = 0;
+        VELRALIX_Node prev = grid.GetNodeFromWorldPoint(new Vector2(-8.875f, -4.375f));
+        foreach (VELRALIX_Node node in grid.path) { cost += node.gridX != prev.gridX && node.gridY != prev.gridY ? 14 : 10; prev = node; }
+        Assert.Equal(408, cost);
     }
 }

@@ -137,7 +137,7 @@ namespace VELRALIX
             if (RoomManager.ii.ActiveRoom.DisableMovement == false)
             {
                 // Face Towards the interactive Object
-                yield return StartCoroutine(VELRALIX_Player.ii.FaceObject(interactiveObject));
+                yield return StartCoroutine(this.Actor.FaceObject(interactiveObject));
             }
 
             // ----------------------

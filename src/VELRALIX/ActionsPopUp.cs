@@ -25,6 +25,7 @@ namespace VELRALIX
 			if (ii  != null && ii  != this)
 			{
 				Destroy (this.gameObject);
+				return;
 			}
 			ii  = this;
 		}

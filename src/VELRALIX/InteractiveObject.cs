@@ -372,7 +372,9 @@ namespace VELRALIX
 						if(allowedActions.Contains(ActorActions.Combine)){
 						allowedActions.Remove(ActorActions.Combine);		
 					}
-				}else{
+				}
+					
+			}else{
 					
 					if(takeable && allowedActions.Contains(ActorActions.Take)){
 						allowedActions.Remove(ActorActions.Take);		
@@ -384,8 +386,6 @@ namespace VELRALIX
 					
 					combinable = false;		
 					takeable = false;
-				}
-					
 			}
 			#endregion
 			

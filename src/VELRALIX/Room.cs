@@ -47,7 +47,7 @@ namespace VELRALIX
         {
             if (VELRALIX_Defaults.ii.Rooms.ContainsValue(this)) //if the defaults list contains a copy of this room:
             {
-                foreach (string item in VELRALIX_Defaults.ii.Rooms.Keys)
+                foreach (string item in new List<string>(VELRALIX_Defaults.ii.Rooms.Keys))
                 {
                     if (VELRALIX_Defaults.ii.Rooms[item] == this) // find the instance of this room
                         VELRALIX_Defaults.ii.Rooms.Remove(item); //Remove its copy of the defaults list

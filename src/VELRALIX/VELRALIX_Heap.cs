@@ -43,7 +43,7 @@ namespace VELRALIX
             return item.HeapIndex < count && Equals(items[item.HeapIndex], item);
         }
 
-        void SortUp(T item)
+        public void SortUp(T item)
         {
             while (item.HeapIndex > 0)
             {

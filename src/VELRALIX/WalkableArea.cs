@@ -80,6 +80,10 @@ namespace VELRALIX
                         {
                             OpenSet.Add(Item);
                         }
+                        else
+                        {
+                            OpenSet.SortUp(Item);
+                        }
                     }
                 }
             }
