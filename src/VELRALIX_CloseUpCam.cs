@@ -5,12 +5,12 @@ public class VELRALIX_CloseUpCam : MonoBehaviour {
 
 	public Camera cam;
 	public Text closeUpText;
-	Text initialText;
+	TextAnchor initialAlignment;
 	GraphicRaycaster rayCaster;
 
 	public void Awake()
 	{
-		initialText = closeUpText;
+		initialAlignment = closeUpText.alignment;
 		// Fetched once. Show and Hide need a GraphicRaycaster among the children.
 		rayCaster = GetComponentInChildren<GraphicRaycaster> ();
 	}
@@ -52,7 +52,7 @@ public class VELRALIX_CloseUpCam : MonoBehaviour {
 
 		} else {
 			closeUpText.alignment = TextAnchor.MiddleLeft;
-			closeUpText.alignment = initialText.alignment;
+			closeUpText.alignment = initialAlignment;
 
 			Vector3 v = closeUpText.rectTransform.anchoredPosition;
 

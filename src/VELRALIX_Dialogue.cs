@@ -195,7 +195,7 @@ public class VELRALIX_Dialogue : BetterBehaviour
 
 				yield return StartCoroutine(VELRALIX_GameState.ii.CurrentCustormer.ISay("<PanCloseOn(CloseOff)>"));
 				CutsceneCamera.ii.AlignWithMainCamera();
-				VELRALIX_GameState.ii.CurrentCustormerNPCSpawn.totalOfFailedSalesTried = 1;
+				VELRALIX_GameState.ii.CurrentCustormerNPCSpawn.totalOfFailedSalesTried++;
 				first = true;
 
 			}
@@ -241,7 +241,7 @@ public class VELRALIX_Dialogue : BetterBehaviour
 		}
 		else if (name.Contains("[exitAndRestart]"))
 		{
-			node.name = name.Replace("[exitAndRestart]", string.Empty);
+			node.name = node.name.Replace("[exitAndRestart]", string.Empty);
 			node.endNode = true;
 		}
 

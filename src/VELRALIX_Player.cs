@@ -38,7 +38,7 @@ public class VELRALIX_Player : Actor {
             // (int) truncates toward zero: y = -2.35 gives 23.5, which becomes 23.
             bodySpriteRenderer.sortingOrder = (int)(transform.position.y * -10f); //HACK: 10 units of separation
         }
-        if (headSpriteRenderer != null) {
+        if (headSpriteRenderer != null && bodySpriteRenderer != null) {
             // The head stays one step above the body so it is drawn on top.
             headSpriteRenderer.sortingOrder = bodySpriteRenderer.sortingOrder + 1;
         }

@@ -105,6 +105,15 @@ public class DialogueTests
         Assert.Equal(score, spawner.customers[0].score);
         Assert.Equal(failed, spawner.customers[0].totalOfFailedSalesTried);
         Assert.Equal(current, s.state.CurrentCustormer.actorName);
+        if (failed == 1)
+        {
+            // Each failed sale counts, and the third sends the customer off angry.
+            Talk(s);
+            Assert.True(EngineHost.RunUntil(() => !s.state.DIALOG, 600));
+            Talk(s);
+            Assert.Equal("Ok, that's enough for me for today.", s.SayAndSkip(linda));
+            Assert.Equal(3, spawner.customers[0].totalOfFailedSalesTried);
+        }
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -165,4 +165,39 @@ public class InputTests
         Assert.False(s.player.TALKING);
         Assert.Equal("", s.player.speechTextUI.text);
     }
+
+    [Fact]
+    public void AMoveWhileWalkingAndTalkingLetsTheLineEnd()
+    {
+        ExampleScene s = ExampleScene.Build();
+        s.controls.leftClickSkipSpeech = false;
+        // A walk animator whose mirror list has an empty slot.
+        s.player.bodyAnimator = s.player.gameObject.AddComponent<Animator>();
+        s.player.animatorWalkingParameter = "Walking";
+        s.player.actorMirrors = new List<ActorMirror> { null };
+        EngineHost.Step();
+        s.ClickAt(new Vector2(3, -3));
+        s.player.Say("On my way.");
+        EngineHost.Step(10);
+        s.ClickAt(new Vector2(-3, -3));
+        Assert.True(s.player.WALKING && s.player.bodyAnimator.GetBool("Walking"));
+        Assert.Equal("On my way.", s.WaitForLine(s.player));
+        Actor.SkipNextText(true);
+        Assert.True(EngineHost.RunUntil(() => !s.player.TALKING && !s.player.WALKING && !s.state.SOMEONETALKING, 1200));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AnActorWithoutAHeadAnimatorPausesAndStopsAtTheMarkers()
+    {
+        ExampleScene s = ExampleScene.Build();
+        NPC linda = ScriptTests.Customer();
+        EngineHost.Step();
+        HashSet<string> shown = new HashSet<string>();
+        linda.Say("Hi ^there&gone");
+        Assert.True(EngineHost.RunUntil(() => { shown.Add(linda.speechTextUI.text); return !linda.TALKING && shown.Count > 1; }, 300));
+        Assert.Contains("Hi there_", shown);
+        Assert.False(s.state.SOMEONETALKING);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }

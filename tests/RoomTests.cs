@@ -172,6 +172,7 @@ public class RoomTests
         closeUp.Flip(false);
         Assert.Equal((TextAnchor.MiddleRight, -1f, new Vector2(-50, 0)), (closeUp.closeUpText.alignment, text.localScale.x, text.anchoredPosition));
         closeUp.Flip(true);
-        Assert.Equal((TextAnchor.MiddleLeft, 1f, new Vector2(50, 0)), (closeUp.closeUpText.alignment, text.localScale.x, text.anchoredPosition));
+        // Back right, the text takes the alignment it had again.
+        Assert.Equal((default(TextAnchor), 1f, new Vector2(50, 0)), (closeUp.closeUpText.alignment, text.localScale.x, text.anchoredPosition));
     }
 }

@@ -99,6 +99,7 @@ namespace VELRALIX
         public float WalkSpeed;
 
         private VELRALIX_Dialogue dialogComponent;
+        private IEnumerator walkAlongPath;
 
         // -----------------
         // Properties
@@ -154,7 +155,7 @@ namespace VELRALIX
             if (bodySpriteRenderer != null)
                 bodySpriteRenderer.sortingOrder = (int)(this.transform.position.y * -10);
 
-            if (headSpriteRenderer != null)
+            if (headSpriteRenderer != null && bodySpriteRenderer != null)
                 headSpriteRenderer.sortingOrder = bodySpriteRenderer.sortingOrder + 1;
         }
 
@@ -213,7 +214,8 @@ namespace VELRALIX
             // if there is, remove it
             if (VELRALIX_Defaults.ii.DialoggerActors.ContainsValue(this))
             {
-                foreach (string key in VELRALIX_Defaults.ii.DialoggerActors.Keys)
+                // The keys are copied so entries can be removed while looping over them.
+                foreach (string key in new List<string>(VELRALIX_Defaults.ii.DialoggerActors.Keys))
                 {
                     if (VELRALIX_Defaults.ii.DialoggerActors[key] == this)
                     {
@@ -387,7 +389,10 @@ namespace VELRALIX
                         // the wait loop below. Characters after it are never shown.
                         if (splitedTextCharArray[x] == '&')
                         {
-                            headAnimator.SetTrigger("StopTalking");
+                            if (headAnimator)
+                            {
+                                headAnimator.SetTrigger("StopTalking");
+                            }
                             skipSpeech = true;
                             break;
                         }
@@ -408,7 +413,7 @@ namespace VELRALIX
                             yield return new WaitForSeconds(VELRALIX_Defaults.ii.ActorSpeechWaitSameLineTime);
 
                             // if the character is next, start talking again
-                            if (x + 1 < splitedTextCharArray.Length && Char.IsLetterOrDigit(splitedTextCharArray[x+1]) == true)
+                            if (headAnimator && x + 1 < splitedTextCharArray.Length && Char.IsLetterOrDigit(splitedTextCharArray[x+1]) == true)
                             {
                                 headAnimator.SetTrigger("StartTalking");
                                 yield return UpdateActorMirrors(actorMirrors);
@@ -569,15 +574,15 @@ namespace VELRALIX
 
                 if (WALKING )
                 {
-                    // Stops every coroutine started on this actor, including a speech in progress,
-                    // not just the previous walk.
-                    StopAllCoroutines();
+                    // Stops only the previous walk, so a speech in progress goes on.
+                    StopCoroutine(walkAlongPath);
                 }
 
                 // LOCKED and WALKING are cleared only when MoveAlongPath reaches its end.
                 LOCKED = true;
                 WALKING = true;
-                yield return StartCoroutine(MoveAlongPath(this.transform.position, speed));
+                walkAlongPath = MoveAlongPath(this.transform.position, speed);
+                yield return StartCoroutine(walkAlongPath);
             }
 
             yield return new WaitForSeconds(.1f);
@@ -759,7 +764,7 @@ namespace VELRALIX
 
                 foreach (ActorMirror mirror in actorMirrors)
                 {
-                    if (RoomManager.ii.ActiveRoom == mirror.GetRoom())
+                    if (mirror != null && RoomManager.ii.ActiveRoom == mirror.GetRoom())
                     {
                         mirror.bodyAnimator.SetBool(animatorWalkingParameter, WALKING);
                     }
