@@ -71,8 +71,8 @@ public class CutsceneTests
     }
 
     // An inspector button, called as the inspector calls it.
-    static void Press(Cutscene c, string button, params object[] args) =>
-        typeof(Cutscene).GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, args);
+    static void Press(object c, string button, params object[] args) =>
+        c.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, args);
 
     [Fact]
     public void TheAddAndDeleteButtonsMakeAndRemoveStepComponents()
@@ -97,12 +97,50 @@ public class CutsceneTests
         Assert.Equal(HideFlags.HideInHierarchy, holder.hideFlags);
         Press(cutscene, "ShowInHierarchy", List.None);
         Assert.Equal(HideFlags.None, holder.hideFlags);
+        // The combined step's own steps go to a holder of its own, which its "-" removes again.
+        CutsceneAction_CombinedCutscene combined = (CutsceneAction_CombinedCutscene)cutscene.actions[0];
+        combined.combinedActions = new List<CutsceneAction> { null };
+        typeof(CutsceneAction_CombinedCutscene).GetField("ActionToAdd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(combined, List.DebugLog);
+        Press(combined, "AddAction", null, 0);
+        Assert.Same(holder.transform, combined.combinedActions[0].transform.parent);
+        // A holder is not known after the scripts reload; the "-" buttons still find and remove it.
+        void Forget(object o) => o.GetType().GetField("CutscenesActionsHolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, null);
+        Forget(combined);
+        Press(combined, "DeleteAction", combined.combinedActions[0], 0);
+        Assert.Equal(2, cutscene.GetComponentsInChildren<Transform>().Length);
+        Forget(cutscene);
         Press(cutscene, "DeleteAction", cutscene.actions[1], 1);
         Press(cutscene, "DeleteAction", cutscene.actions[0], 0);
         Assert.Equal(new CutsceneAction[] { null, null }, cutscene.actions);
         Assert.Single(cutscene.GetComponentsInChildren<Transform>());
         Press(cutscene, "DeleteAction", null, 1);
         Assert.Single(cutscene.actions);
+    }
+
+    [Fact]
+    public void CameraStepsMoveBetweenEnteredPointsAndShakeForTheirTimeInPlace()
+    {
+        ScriptTests.Scene();
+        Transform cam = CutsceneCamera.ii.transform;
+        GameObject steps = ExampleScene.New("Steps");
+        CutsceneAction_CameraMoveTo move = Step<CutsceneAction_CameraMoveTo>(steps, a =>
+        {
+            a.targetType = CutsceneAction_CameraMoveTo.targetTypeEnum.Coordinates;
+            a.FromV2 = new Vector2(1, 1); a.ToV2 = new Vector2(4, 2); // Speed left at 0
+        });
+        move.Begin();
+        ScriptTests.Play(() => move.ended, () => ScriptTests.Distance(cam.position, new Vector2(1, 1)) < 0.2f);
+        Assert.True(ScriptTests.Seen);
+        Assert.Equal(new Vector2(4, 2), (Vector2)cam.position);
+        // A camera on a moved rig shakes for shakeTime seconds and goes back to its own place on the rig.
+        Transform rig = ExampleScene.New("Rig", new Vector3(5, 1, 0)).transform;
+        Camera shaken = ExampleScene.New("Shaken", new Vector3(5, 1, -10), rig).AddComponent<Camera>();
+        CutsceneAction_CameraShake shake = Step<CutsceneAction_CameraShake>(steps, a => { a.CameraToShake = shaken; a.shakeTime = 1; });
+        float start = Time.time;
+        shake.Begin();
+        ScriptTests.Play(() => shake.ended);
+        Assert.InRange(Time.time - start, 1, 1.1);
+        Assert.Equal(new Vector3(0, 0, -10), shaken.transform.localPosition);
     }
 
     [Fact]

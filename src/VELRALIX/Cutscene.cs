@@ -16,7 +16,7 @@ namespace VELRALIX
         /// </summary>
         private bool hasRun;
         /// <summary>
-        /// This is assigned only when AddAction creates the holder. DeleteAction dereferences it.
+        /// This is assigned when AddAction creates the holder; DeleteAction looks it up again.
         /// </summary>
         private GameObject CutscenesActionsHolder;
         [Category("Setup")]
@@ -87,6 +87,7 @@ namespace VELRALIX
             if (actions[index] != null)
             {
                 actions[index] = null;
+                CutscenesActionsHolder = this.gameObject.GetComponentInChildren<Cutscenes.CutsceneAction>().gameObject;
                 DestroyImmediate(_action);
                 // The holder is destroyed once its last action component is gone.
                 if (CutscenesActionsHolder.GetComponent<Cutscenes.CutsceneAction>() == null)

@@ -60,22 +60,29 @@ namespace VELRALIX.Cutscenes
             //wait for previous actions to be over(if any)
             var MainCamTransform = Camera.main.transform;
             var DefaultPosition = CutsceneCamera.ii.cam.gameObject.transform.position;
-            var startPosition = Vector2.zero;
-            var finalPosition = Vector2.zero;
-            // A missing start falls back to the main camera's current position.
-            if(From == null)
+            var startPosition = FromV2;
+            var finalPosition = ToV2;
+            // Coordinates are used as entered; the Transforms type reads the two transforms.
+            if (targetType == targetTypeEnum.Transforms)
             {
-                From = MainCamTransform;
+                // A missing start falls back to the main camera's current position.
+                if(From == null)
+                {
+                    From = MainCamTransform;
+                }
+                startPosition = From.position;
+                // A missing destination also falls back to the main camera, so the camera stays close
+                // to where it starts.
+                if (To == null)
+                {
+                    Debug.LogError("A destination is needed for the camera");
+                    To = MainCamTransform;
+                }
+                finalPosition = To.position;
             }
-            startPosition = From.position;
-            // A missing destination also falls back to the main camera, so the camera stays close
-            // to where it starts.
-            if (To == null)
-            {
-                Debug.LogError("A destination is needed for the camera");
-                To = MainCamTransform;
-            }
-            finalPosition = To.position;
+            // A Speed of 0 would never finish the loop, so it is treated as 1.
+            if (Speed == 0)
+                Speed = 1;
             float timer = 0.0f;
            
             // started is set only once the game is no longer busy, so anything waiting on it also
@@ -89,8 +96,7 @@ namespace VELRALIX.Cutscenes
             while (timer <= 1.0f)
             {
                 // One pass takes about 1/Speed seconds; for example, Speed 0.5 gives about 2 s.
-                // Speed must be above zero, or the timer never reaches 1. Lerp clamps the timer at
-                // 1, so the last step lands on the target.
+                // Lerp clamps the timer at 1, so the last step lands on the target.
                 timer += Time.deltaTime * Speed;
                 Vector3 newPos = Vector2.Lerp(startPosition, finalPosition, timer);
                 // Only x and y move; the cutscene camera keeps its original depth.

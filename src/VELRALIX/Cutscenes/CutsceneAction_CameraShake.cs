@@ -49,14 +49,14 @@ namespace VELRALIX.Cutscenes
             // shakeTime is counted down in place, so it is saved here and restored after the shake
             // so the action can run again.
             defaultShakeTime = shakeTime;
-            originalPosition = CameraToShake.transform.position;
+            originalPosition = CameraToShake.transform.localPosition;
             while (shakeTime > 0)
             {
-                CameraToShake.transform.position = originalPosition + UnityEngine.Random.insideUnitSphere * shakeAmount;
-                // Each step subtracts one frame's deltaTime but waits 0.1 s. At 60 fps, a
-                // shakeTime of 1 lasts about 60 steps.
+                CameraToShake.transform.localPosition = originalPosition + UnityEngine.Random.insideUnitSphere * shakeAmount;
+                // Each step is one frame and subtracts that frame's deltaTime, so with a
+                // decreaseFactor of 1 a shakeTime of 1 lasts one second.
                 shakeTime -= Time.deltaTime * decreaseFactor;
-                yield return new WaitForSeconds(0.1f);
+                yield return null;
             }
             shakeTime = defaultShakeTime;
             CameraToShake.transform.localPosition = originalPosition;

@@ -38,7 +38,15 @@ namespace VELRALIX.Cutscenes
 
             GameObject GameObjectAction;
 
-            var isAIChildPresent = gameObject.GetComponentInChildren<CutsceneAction>();
+            // This object holds this action itself, so only an action on a child marks a holder.
+            CutsceneAction isAIChildPresent = null;
+            foreach (CutsceneAction childAction in gameObject.GetComponentsInChildren<CutsceneAction>())
+            {
+                if (childAction.gameObject != gameObject && !isAIChildPresent)
+                {
+                    isAIChildPresent = childAction;
+                }
+            }
 
             if (!isAIChildPresent)
             {
@@ -53,7 +61,7 @@ namespace VELRALIX.Cutscenes
             {
 
                 GameObjectAction =
-                         gameObject.GetComponentInChildren<CutsceneAction>().gameObject;
+                         isAIChildPresent.gameObject;
 
 
             }
@@ -82,6 +90,7 @@ namespace VELRALIX.Cutscenes
             if (combinedActions[index] != null)
             {
                 combinedActions[index] = null;
+                if (action.gameObject != gameObject) CutscenesActionsHolder = action.gameObject;
                 DestroyImmediate(action);
 
                 if (CutscenesActionsHolder != null && CutscenesActionsHolder.GetComponent<CutsceneAction>() == null)
