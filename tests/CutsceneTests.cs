@@ -116,9 +116,21 @@ public class CutsceneTests
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.Transitions["Glow"] = "Glowing";
         s.lamp.GetComponent<Examinable>().afterActionEvents = new List<GameEvent> { new PlayerSay { message = "Done." } };
-        List<string> said = ScriptTests.Examine(s, () => CutsceneCamera.ii.cam.orthographicSize < 4.5f,
+        // A group shaking a camera whose parent is off the origin, run twice: each run waits for a whole shake.
+        Camera shaken = ExampleScene.New("ShakeCam", new Vector3(1, 1, -10), ExampleScene.New("Rig", new Vector3(5, 0, 0)).transform).AddComponent<Camera>();
+        SimultaneousEvents shake = new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new ScreenShake { CameraToShake = shaken, shakeTime = 0.3f, waitEnd = true },
+            new QuestUpdate { quest = "FirstSale", property = "seen", value = "yes" } } };
+        float hidden = -1, shown = -1;
+        bool flat = false;
+        List<string> said = ScriptTests.Examine(s, () =>
+        {
+            flat |= shaken.transform.position.z != -10;
+            if (hidden < 0 && !box.activeSelf) hidden = Time.time;
+            if (shown < 0 && lamp.enabled) shown = Time.time;
+            return CutsceneCamera.ii.cam.orthographicSize < 4.5f;
+        },
             new Zoom { speed = 0.1f, time = 0.1f, waitEnd = true },
-            new GameObjectVisibility { gameObject = box, enable = false },
+            new GameObjectVisibility { gameObject = box, enable = false }, shake, shake,
             new SpriteRendererVisibility { spriteRenderer = lamp, enable = true },
             new MoveGameObjectTo { gameObject = box, endPosition = target.transform, movementSpeed = 5 },
             new ActorVisibility { hideBody = true, zoom = 2 },
@@ -141,6 +153,7 @@ public class CutsceneTests
         Assert.Equal("Glowing", anim.CurrentState);
         Assert.Equal(k.Completed, sale.State);
         Assert.Equal("3", sale.Properties["pitches"].ToString());
+        Assert.True(shown - hidden > 1 && !flat && shaken.transform.position == new Vector3(1, 1, -10));
     }
 
     [Fact]
@@ -191,11 +204,13 @@ public class CutsceneTests
         hall.OnLoadEvents = new List<GameEvent> { new PlayerSay { message = "The hall." } };
         Transform cam = CutsceneCamera.ii.transform;
         bool closed = false, moved = false;
+        // The pan and the second move keep their default speed of zero; the zoom-out brings back the main camera's size.
         List<string> said = ScriptTests.Examine(s, () =>
         {
             closed |= ScriptTests.Distance(cam.position, vase.transform.position) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 1;
-            return moved |= closed && ScriptTests.Distance(cam.position, s.lamp.SweetSpot) < 0.05f;
-        }, new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new CameraMove { to = s.lamp, Speed = 5 },
+            return moved |= closed && ScriptTests.Distance(cam.position, s.lamp.SweetSpot) < 0.05f && CutsceneCamera.ii.cam.orthographicSize == 5;
+        }, new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomIn, waitTime = 0.2f }, new PanCloseOn { baseObject = vase },
+            new CloseOn_w { Object = vase, zoomType = CloseOn_w.ZoomType.ZoomOut }, new CameraMove { to = s.lamp, Speed = 5 }, new CameraMove { to = s.lamp },
             new CutTo { room = hall }, new CutToFading { room = s.room }, new SetActiveRoom { room = hall }, new SetActiveRoomFading { room = s.room }, new UseExit { targetExit = door });
         said.AddRange(ScriptTests.Play(() => s.player.CurrentRoom == hall && !s.state.PERFORMING_ACTION));
         Assert.True(moved);

@@ -139,6 +139,10 @@ public class ScriptTests
         Assert.True(Sees("<Zoom_w(10,0.05)><Wait(0.5)>", () => at(main, 4.5f)));
         Assert.True(Sees("<Zoom(10)><Wait(0.5)>", () => cam.orthographicSize < 4.6f));
         Assert.True(Sees("<ScreenShake(0.5,1,1)><Wait(0.5)>", () => !at(main, 0)));
+        // The waiting shake lasts about its time.
+        float start = Time.time;
+        Assert.True(Sees("<ScreenShake_w(0.5,1,1)>", () => !at(main, 0)));
+        Assert.InRange(Time.time - start, 0.5, 1);
         Run("<CutTo(Hall)>");
         Assert.Same(hall, s.roomManager.ActiveRoom);
         Assert.Equal(40, s.mainCamera.transform.position.x);
@@ -159,7 +163,7 @@ public class ScriptTests
         look.MoveActorBeforeAction = false;
         Animator anim = s.lamp.gameObject.AddComponent<Animator>();
         anim.Transitions["Glow"] = "Glowing"; anim.Transitions["Dim"] = "Off";
-        string script = "<Say(Linda,Hello,red)>\n<WalkTo(Linda,Lamp,-2)>\n<LookAt(Door,Linda)>\n<Animate(Lamp,Glow)>\n<Animate_w(Lamp,Dim,Off)>\n<Unlock(Door)>\n"
+        string script = "<Say(Linda,Hello,red)>\n<WalkTo(Linda,Lamp,-2)>\n<LookAt(Door,Linda)>\n<Animate(Lamp,Glow)><Animate_w(Lamp,Glow)>\n<Animate_w(Lamp,Dim,Off)>\n<Unlock(Door)>\n"
             + "<MoveTo(Lamp,20,0.5,0.5)>\n<MoveFromTo(Lamp,20,0,0,0.25,0.5)>\n<ExecuteAction(Door,Examine)>";
         bool red = false, glowed = false, centred = false;
         List<string> said = Examine(s, () =>
@@ -197,5 +201,15 @@ public class ScriptTests
         Assert.Equal(new[] { "Salesman: Next.", "Salesman: Last." }, said);
         Assert.Equal(2, EngineHost.Log.Count(l => l.Contains("Incorrect Number of parameters")));
         Assert.Equal(2, EngineHost.Log.Count(l => l.Contains("No actor Nobody")));
+    }
+
+    [Fact]
+    public void ExecuteActionTakesAnItemAndWarnsForAnObjectWithoutOne()
+    {
+        ExampleScene s = Scene();
+        Thing<InteractiveObject>("Door", -9);
+        Run("<ExecuteAction(Door,Take)><ExecuteAction(Lamp,Take)>");
+        Assert.Equal(new[] { "Salesman: TAKE ANIMATION GOES HERE" }, Play(() => s.lamp.GetComponent<Item>().Taken));
+        Assert.Contains(EngineHost.Log, l => l.Contains("No action Take"));
     }
 }

@@ -205,14 +205,14 @@ namespace VELRALIX {
                     yield return new WaitForSeconds(0.01f);
                 
                 }
-                if (zoomType == ZoomType.ZoomInOut || zoomType == ZoomType.ZoomOut) {
-                    // Restores the position and size the main camera had when the event started.
-                    c.transform.position = Camera.main.transform.position;
-                    c.orthographicSize = _originalOrtoSize;
-                }
-
-                isDone = true;
             }
+            if (zoomType == ZoomType.ZoomInOut || zoomType == ZoomType.ZoomOut) {
+                // Restores the position and size the main camera had when the event started.
+                c.transform.position = Camera.main.transform.position;
+                c.orthographicSize = _originalOrtoSize;
+            }
+
+            isDone = true;
         }
         void FocusCameraOnGameObject (Camera c, GameObject go) {
         }
@@ -346,10 +346,13 @@ namespace VELRALIX {
 
                         
 
+            // A Speed of 0 would never finish the loop, so it is treated as 1.
+            if (Speed == 0)
+                Speed = 1;
+
             float timer = 0.0f;
             // The timer grows by deltaTime times Speed, so each leg takes about 1 / Speed seconds.
-            // A Speed of 0 never ends the loop. Lerp clamps t at 1, so the last frame lands
-            // exactly on the target.
+            // Lerp clamps t at 1, so the last frame lands exactly on the target.
             while (timer <= 1.0f)
             {
                 timer += Time.deltaTime * Speed;
@@ -562,7 +565,9 @@ namespace VELRALIX {
             float _osize = 0.0f;
             
             Vector3 DefaultPosition = CutsceneCamera.ii.cam.transform.position;
-            // A speed of 0 never ends this loop, since there is no guard here.
+            // A speed of 0 would never finish the loop, so it is treated as 1.
+            if (speed == 0)
+                speed = 1;
             while (timer <= 1.0f)
                 {
                     timer += Time.deltaTime * speed;
@@ -655,6 +660,8 @@ namespace VELRALIX {
             {
                 foreach (GameEvent item in simultaneousEvents)
                 {
+                    // Cleared first, so a done flag left from an earlier run is not read as this one's.
+                    item.isDone = false;
                     CutsceneController.ii.StartCoroutine(item.IExecute());
                 }
 
@@ -803,6 +810,7 @@ namespace VELRALIX {
             VELRALIX_GameState.ii.CurrentCustormer.GetComponent<VELRALIX_Dialogue>().LoadDialogResource(VELRALIX_GameState.ii.CurrentCustormer.GetComponent<VELRALIX_Dialogue>().DialogueText);
             VELRALIX_GameState.ii.CurrentCustormer.GetComponent<VELRALIX_Dialogue>().first = true;
             if (runOnce && hasRun) {
+                isDone = true;
                 yield break;
             }
             StartCutscene();
@@ -905,6 +913,7 @@ namespace VELRALIX {
             // With runOnce, every run after the first returns at once without touching the quest.
             if (runOnce) {
                 if (timesExecuted > 0){
+                    isDone = true;
                     yield break;
                 }
             } 

@@ -322,14 +322,14 @@ namespace VELRALIX
                 #endregion 
 
 
-                #region ScreenShake &  ShakeScreen
+                #region ScreenShake &  ScreenShake_w
                 //ScreenShake
                 else if (Method == "ScreenShake")
                 {
                     yield return CutsceneController.ii.StartCoroutine(ScreenShake(splittedParameters,false));
                 }
 
-                else if (Method == "ScreenShake")
+                else if (Method == "ScreenShake_w")
                 {
                     yield return CutsceneController.ii.StartCoroutine(ScreenShake(splittedParameters, true));
                 }
@@ -401,9 +401,9 @@ namespace VELRALIX
                             yield return CutsceneController.ii.StartCoroutine(baseObject.GetComponent<VELRALIX_Dialogue>().IBegin());
                         }
 
-                        else if (splittedParameters[1] == "Take")
+                        else if (splittedParameters[1] == "Take" && baseObject.GetComponent<Item>() != null)
                         {
-                            baseObject.GetComponent<NPC>().Greet();
+                            baseObject.GetComponent<Item>().Execute();
                         }
                         else
                         {
@@ -569,7 +569,8 @@ namespace VELRALIX
 
             if (waitEnd)
             {
-                string endingState = splittedParameters[2];
+                // Without a third parameter the state is empty, and Animate skips the wait.
+                string endingState = splittedParameters.Length == 3 ? splittedParameters[2] : string.Empty;
                 Event.endingState = endingState;
             }
 

@@ -31,6 +31,7 @@ namespace VELRALIX
 
 		Vector3 originalPosition;
 		float defaultShakeTime;
+		IEnumerator parallelShake;
 
 		public ScreenShake(){}
 
@@ -43,25 +44,27 @@ namespace VELRALIX
 
 			if (waitEnd)
 			{
-				// Each 0.1 s step subtracts only one frame's deltaTime times decreaseFactor. At 60
-				// fps with factor 1 that is about 0.0167 per step, so a shakeTime of 1 takes about
-				// 60 steps, roughly 6 s.
+				// Each 0.1 s step subtracts 0.1 times decreaseFactor, so with factor 1 a shakeTime
+				// of 1 takes 10 steps, about 1 s.
 				while (shakeTime > 0)
 				{
 					Vector2 rndPos = Random.insideUnitSphere * shakeAmount;
-					CameraToShake.transform.position = (Vector2)originalPosition + rndPos;
-					shakeTime -= Time.deltaTime * decreaseFactor;
+					CameraToShake.transform.position = originalPosition + (Vector3)rndPos;
+					shakeTime -= 0.1f * decreaseFactor;
 					yield return new WaitForSeconds(0.1f);
 				}
-				CameraToShake.transform.localPosition = originalPosition;
+				// shakeTime is counted down in place, so it is restored for the next run.
+				shakeTime = defaultShakeTime;
+				CameraToShake.transform.position = originalPosition;
 				isDone = true;
 			}
 			else
 			{
 				// With waitEnd off, the shake runs on the CutsceneController and this event
 				// returns at once. isDone is set only when that shake ends.
-				CutsceneController.ii.StopCoroutine (IParallelShake());
-				CutsceneController.ii.StartCoroutine (IParallelShake());
+				if (parallelShake != null) CutsceneController.ii.StopCoroutine (parallelShake);
+				parallelShake = IParallelShake();
+				CutsceneController.ii.StartCoroutine (parallelShake);
 			}
 		}
 
@@ -75,11 +78,12 @@ namespace VELRALIX
 			while (shakeTime > 0)
 			{
 				Vector2 rndPos = Random.insideUnitSphere * shakeAmount;
-				CameraToShake.transform.position = (Vector2)originalPosition + rndPos;
-				shakeTime -= Time.deltaTime * decreaseFactor;
+				CameraToShake.transform.position = originalPosition + (Vector3)rndPos;
+				shakeTime -= 0.1f * decreaseFactor;
 				yield return new WaitForSeconds(0.1f);
 			}
-			CameraToShake.transform.localPosition = originalPosition;
+			shakeTime = defaultShakeTime;
+			CameraToShake.transform.position = originalPosition;
 			isDone = true;
 		}
 	}
