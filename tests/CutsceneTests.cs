@@ -157,7 +157,7 @@ public class CutsceneTests
         // A group shaking a camera whose parent is off the origin, run twice: each run waits for a whole shake.
         Camera shaken = ExampleScene.New("ShakeCam", new Vector3(1, 1, -10), ExampleScene.New("Rig", new Vector3(5, 0, 0)).transform).AddComponent<Camera>();
         SimultaneousEvents shake = new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new ScreenShake { CameraToShake = shaken, shakeTime = 0.3f, waitEnd = true },
-            new QuestUpdate { quest = "FirstSale", property = "seen", value = "yes" } } };
+            new QuestUpdate { quest = "FirstSale", property = "seen", value = "yes" }, new QuickScript { runOnce = true, cutsceneScript = "" } } };
         float hidden = -1, shown = -1;
         bool flat = false;
         List<string> said = ScriptTests.Examine(s, () =>
@@ -192,6 +192,12 @@ public class CutsceneTests
         Assert.Equal(k.Completed, sale.State);
         Assert.Equal("3", sale.Properties["pitches"].ToString());
         Assert.True(shown - hidden > 1 && !flat && shaken.transform.position == new Vector3(1, 1, -10));
+        // The action waits for a shake that goes on after it returns, on each run of the action.
+        ScreenShake quake = new ScreenShake { CameraToShake = shaken, shakeTime = 2 };
+        ScriptTests.Examine(s, null, quake);
+        float again = Time.time;
+        ScriptTests.Examine(s, null, quake);
+        Assert.True(Time.time - again > 2);
     }
 
     [Fact]

@@ -282,6 +282,8 @@ namespace VELRALIX
                     _event.callerAction = this;
                     // Events run strictly in list order, each awaited before the next. Null and
                     // disabled entries are skipped, and callerAction is set before the event runs.
+                    // isDone is cleared first, so a flag left from an earlier run is not read as this one's.
+                    _event.isDone = false;
                     yield return StartCoroutine(_event.IExecute());
                 }
 

@@ -16,7 +16,7 @@ namespace VELRALIX
         /// </summary>
         private bool hasRun;
         /// <summary>
-        /// This is assigned when AddAction creates the holder; DeleteAction looks it up again.
+        /// This is assigned when AddAction creates the holder; DeleteAction takes it from the deleted action.
         /// </summary>
         private GameObject CutscenesActionsHolder;
         [Category("Setup")]
@@ -87,7 +87,7 @@ namespace VELRALIX
             if (actions[index] != null)
             {
                 actions[index] = null;
-                CutscenesActionsHolder = this.gameObject.GetComponentInChildren<Cutscenes.CutsceneAction>().gameObject;
+                CutscenesActionsHolder = _action.gameObject;
                 DestroyImmediate(_action);
                 // The holder is destroyed once its last action component is gone.
                 if (CutscenesActionsHolder.GetComponent<Cutscenes.CutsceneAction>() == null)

@@ -32,6 +32,7 @@ namespace VELRALIX
 		public override IEnumerator IExecute()
 		{
 			if (runOnce && hasRun) {
+				isDone = true;
 				yield break;
 			}
 

@@ -44,14 +44,14 @@ namespace VELRALIX
 
 			if (waitEnd)
 			{
-				// Each 0.1 s step subtracts 0.1 times decreaseFactor, so with factor 1 a shakeTime
-				// of 1 takes 10 steps, about 1 s.
+				// Each step is one frame and subtracts that frame's deltaTime, so with a
+				// decreaseFactor of 1 a shakeTime of 1 lasts one second.
 				while (shakeTime > 0)
 				{
 					Vector2 rndPos = Random.insideUnitSphere * shakeAmount;
 					CameraToShake.transform.position = originalPosition + (Vector3)rndPos;
-					shakeTime -= 0.1f * decreaseFactor;
-					yield return new WaitForSeconds(0.1f);
+					shakeTime -= Time.deltaTime * decreaseFactor;
+					yield return null;
 				}
 				// shakeTime is counted down in place, so it is restored for the next run.
 				shakeTime = defaultShakeTime;
@@ -79,8 +79,8 @@ namespace VELRALIX
 			{
 				Vector2 rndPos = Random.insideUnitSphere * shakeAmount;
 				CameraToShake.transform.position = originalPosition + (Vector3)rndPos;
-				shakeTime -= 0.1f * decreaseFactor;
-				yield return new WaitForSeconds(0.1f);
+				shakeTime -= Time.deltaTime * decreaseFactor;
+				yield return null;
 			}
 			shakeTime = defaultShakeTime;
 			CameraToShake.transform.position = originalPosition;
