@@ -359,12 +359,12 @@ namespace VELRALIX
                     yield return new WaitForSeconds(.01f);
                     // Splits out a prefix emotion applied before typing and a suffix emotion
                     // applied after the mouth stops.
-                    Utilities.ActorEmotionMessage actorEmotion = Utilities.GetEmotions(splittedText[i]);
+                    Utilities.ActorEmotionMessage emotionMessage = Utilities.GetEmotions(splittedText[i]);
 
-                    yield return StartCoroutine(SetEmotion(actorEmotion.prefixEmotion));
+                    yield return StartCoroutine(SetEmotion(emotionMessage.prefixEmotion));
 
                     // Continue with the text
-                    splittedText[i] = actorEmotion.formattedMessage;
+                    splittedText[i] = emotionMessage.formattedMessage;
                     
                     if (splittedText[i] == string.Empty || splittedText[i] == " " || String.IsNullOrEmpty(splittedText[i]) == true || message.Trim().Length == 0)
                     {
@@ -478,10 +478,10 @@ namespace VELRALIX
                                 mirror.headAnimator.SetTrigger("StopTalking");
                             }
                         }
-                        if (actorEmotion.suffixEmotion != ActorEmotions.normal)
+                        if (emotionMessage.suffixEmotion != ActorEmotions.normal)
                         {
                             yield return new WaitForSeconds(0.01f);
-                            yield return StartCoroutine(SetEmotion(actorEmotion.suffixEmotion));
+                            yield return StartCoroutine(SetEmotion(emotionMessage.suffixEmotion));
                             keepSuffixEmotion = true;
                         }
                     }
