@@ -719,10 +719,8 @@ namespace VELRALIX
 
         Vector3 UpdateZAxis(Vector3 vector)
         {
-            Vector3 newVector;
             // z copies y, so (3, -2, 5) becomes (3, -2, -2).
-            newVector = new Vector3(vector.x, vector.y, vector.y);
-            return newVector;
+            return new Vector3(vector.x, vector.y, vector.y);
         }
 
         public static void SkipNextText( bool condition )
@@ -880,8 +878,7 @@ namespace VELRALIX
         public void SetSpeechColor(float r, float g, float b)
         {
             // Components run from 0 to 1 and alpha is 1. For example (1, 0.5, 0) gives orange.
-            Color _color = new Color(r, g, b);
-            this.speechTextColor = _color;
+            this.speechTextColor = new Color(r, g, b);
         }
 
         /// <summary>
