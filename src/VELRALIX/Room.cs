@@ -64,7 +64,7 @@ namespace VELRALIX
 
         public Sprite Image
         {
-            get { Sprite sprite = GetComponent<SpriteRenderer>().sprite; return sprite; }
+            get { return GetComponent<SpriteRenderer>().sprite; }
         }
 
         /// <summary>
@@ -113,8 +113,7 @@ namespace VELRALIX
         public VELRALIX_Grid FindWalkableArea()
         {
             if (!IsWalkable) return null;
-            VELRALIX_Grid grid = GetComponentInChildren<VELRALIX_Grid>();
-            return grid;
+            return GetComponentInChildren<VELRALIX_Grid>();
         }
 
         public bool IsWalkable
