@@ -62,27 +62,27 @@ namespace VELRALIX
                     RetracePath(StartNode, TargetNode);
                     return;
                 }
-                foreach (VELRALIX_Node Item in grid.GetNeighBours(currentNode))
+                foreach (VELRALIX_Node neighbour in grid.GetNeighBours(currentNode))
                 {
-                    if (!Item.walkable || ClosedSet.Contains(Item))
+                    if (!neighbour.walkable || ClosedSet.Contains(neighbour))
                     {
                         continue;
                     }
-                    int newMovementCost = currentNode.gCost + GetNodeDistance(currentNode, Item);
+                    int newMovementCost = currentNode.gCost + GetNodeDistance(currentNode, neighbour);
                     // A neighbour is updated when it is new to the open set or a cheaper route to
                     // it has been found.
-                    if (newMovementCost < Item.gCost || !OpenSet.Contains(Item))
+                    if (newMovementCost < neighbour.gCost || !OpenSet.Contains(neighbour))
                     {
-                        Item.gCost = newMovementCost;
-                        Item.hCost = GetNodeDistance(Item, TargetNode);
-                        Item.parent = currentNode;
-                        if (!OpenSet.Contains(Item))
+                        neighbour.gCost = newMovementCost;
+                        neighbour.hCost = GetNodeDistance(neighbour, TargetNode);
+                        neighbour.parent = currentNode;
+                        if (!OpenSet.Contains(neighbour))
                         {
-                            OpenSet.Add(Item);
+                            OpenSet.Add(neighbour);
                         }
                         else
                         {
-                            OpenSet.SortUp(Item);
+                            OpenSet.SortUp(neighbour);
                         }
                     }
                 }
@@ -125,7 +125,7 @@ namespace VELRALIX
         VELRALIX_Node findClosestWalkableNode(VELRALIX_Node startNode, VELRALIX_Node targetNode)
         {
 
-            Vector2 vector;
+            Vector2 samplePoint;
             VELRALIX_Node closestNode;
             if (!targetNode.walkable)
             {
@@ -134,8 +134,8 @@ namespace VELRALIX
                 // point itself. If none is walkable, the original target is returned.
                 for (int i = 1; i <= 30; i++)
                 {
-                    vector = Vector2.Lerp(targetNode.worldPosition, startNode.worldPosition, i / 30f);
-                    closestNode = WalkableArea.ii.grid.GetNodeFromWorldPoint(vector);
+                    samplePoint = Vector2.Lerp(targetNode.worldPosition, startNode.worldPosition, i / 30f);
+                    closestNode = WalkableArea.ii.grid.GetNodeFromWorldPoint(samplePoint);
                     if (closestNode.walkable)
                         return closestNode;
                 }
