@@ -39,22 +39,22 @@ public class splash : MonoBehaviour
     {
         // Alpha rises by frame time, so the fade lasts about one second (about 60 frames at 60
         // fps); the last alpha set stays just under 1.
-        for (float i = 0;  i < 1;)
+        for (float alpha = 0;  alpha < 1;)
         {
             // Keeps the image's RGB and changes only its alpha.
-            ui.color = new Color(ui.color.r, ui.color.g, ui.color.b, i);
+            ui.color = new Color(ui.color.r, ui.color.g, ui.color.b, alpha);
             yield return null;
-            i += Time.deltaTime;
+            alpha += Time.deltaTime;
         }
     }
     public IEnumerator FadeOut()
     {
         // Mirrors FadeIn; the last alpha set stays just above 0.
-        for (float i = 1; i > 0;)
+        for (float alpha = 1; alpha > 0;)
         {
-            ui.color = new Color(ui.color.r, ui.color.g, ui.color.b, i);
+            ui.color = new Color(ui.color.r, ui.color.g, ui.color.b, alpha);
             yield return null;
-            i -= Time.deltaTime;
+            alpha -= Time.deltaTime;
         }
     }
 }
