@@ -353,7 +353,7 @@ namespace VELRALIX
         // then 2.3. Mathf.Round sends exact halves to the even number, so 0.25 becomes 0.2.
         public static float Round(float value, int digits)
         {
-            float mult = Mathf.Pow(10.0f, (float)digits);
+            float mult = Mathf.Pow(10.0f, digits);
             return Mathf.Round(value * mult) / mult;
         } 
         #endregion
