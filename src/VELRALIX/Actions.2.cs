@@ -318,33 +318,24 @@ namespace VELRALIX {
         public override IEnumerator IExecute() {
 
             //Variables presets
-            Vector2 From = Vector2.zero;
+            Vector2 startPosition = Vector2.zero;
 
-            Vector2 To = Vector2.zero;
+            Vector2 finalPosition = Vector2.zero;
             
             Transform MainCamTransform = Camera.main.transform;
 
             //Set Main vars
             if (from == null) {
-                From = MainCamTransform.position;
+                startPosition = MainCamTransform.position;
             }
             else {
-                From = from.SweetSpot;
+                startPosition = from.SweetSpot;
             }
             
-            To = to.SweetSpot;
+            finalPosition = to.SweetSpot;
 
 
             Vector3 DefaultPosition = CutsceneCamera.ii.cam.transform.position;
-
-            Vector2 startPosition = Vector2.zero;
-            Vector2 finalPosition = Vector2.zero;
-            
-
-            startPosition = From;
-            finalPosition = To;
-
-                        
 
             // A Speed of 0 would never finish the loop, so it is treated as 1.
             if (Speed == 0)
