@@ -807,43 +807,43 @@ namespace VELRALIX {
             StartCutscene();
             GameEventParser parser = new GameEventParser();
             parser.callerAction = this.callerAction;
-            string interactiveOBjName = callerAction.gameObject.GetComponent<InteractiveObject>().UniqueName; 
+            string interactiveObjName = callerAction.gameObject.GetComponent<InteractiveObject>().UniqueName; 
             string actor = VELRALIX_GameState.ii.CurrentCustormer.actorName;
-            string singleQuoteLeft = "-2)>";
-            string singleQuoteRight = "2)>";
+            string salesManOffset = "-2)>";
+            string customerOffset = "2)>";
             // Only Boombox and Cellphone change the salesman's number. The customer's is always 2.
-            if (interactiveOBjName == "Boombox") { //A bit hackish because i ran out of time
-                singleQuoteLeft = "-1)>";
+            if (interactiveObjName == "Boombox") { //A bit hackish because i ran out of time
+                salesManOffset = "-1)>";
             }
-            if (interactiveOBjName == "Cellphone") {
-                singleQuoteLeft = "-0.7)>";
+            if (interactiveObjName == "Cellphone") {
+                salesManOffset = "-0.7)>";
             }
 
             // For the Boombox this builds "<WalkTo(Salesman,Boombox,-1)>", parsed as a game event
             // below.
-            string salesManWalk = "<WalkTo(Salesman," + interactiveOBjName + "," + singleQuoteLeft; //Walk salesman to object
+            string salesManWalk = "<WalkTo(Salesman," + interactiveObjName + "," + salesManOffset; //Walk salesman to object
 
-            string playerWalk = "<WalkTo(" + actor + "," + interactiveOBjName + "," + singleQuoteRight; //Walk player to object
+            string customerWalk = "<WalkTo(" + actor + "," + interactiveObjName + "," + customerOffset; //Walk customer to object
 
-            string[] _array = new string[8];
+            string[] salesManLines = new string[8];
 
-            _array[1] = "Now, take a look at this beauty.";
-            _array[2] = "I have just what you are looking for.";
-            _array[3] = "I have the right thing for you.";
-            _array[4] = "Follow me.";
-            _array[5] = "This beauty just arrived.";
-            _array[6] = "May I show suggest an item for you?";
+            salesManLines[1] = "Now, take a look at this beauty.";
+            salesManLines[2] = "I have just what you are looking for.";
+            salesManLines[3] = "I have the right thing for you.";
+            salesManLines[4] = "Follow me.";
+            salesManLines[5] = "This beauty just arrived.";
+            salesManLines[6] = "May I show suggest an item for you?";
 
             // The int overload of Random.Range excludes the upper bound, so rnd is 1 to 5.
             int rnd = UnityEngine.Random.Range(1, 6);
-            string salesManDiag = _array[rnd];
+            string salesManDiag = salesManLines[rnd];
 
 
             // The line, the salesman's walk and the customer's walk are parsed and awaited in that
             // order.
             yield return CutsceneController.ii.StartCoroutine(parser.IParseGameEvent(salesManDiag, false));
             yield return CutsceneController.ii.StartCoroutine(parser.IParseGameEvent(salesManWalk, false));
-            yield return CutsceneController.ii.StartCoroutine(parser.IParseGameEvent(playerWalk, false));
+            yield return CutsceneController.ii.StartCoroutine(parser.IParseGameEvent(customerWalk, false));
 
             yield return new WaitForSeconds(0.1f);
             hasRun = true;
