@@ -202,44 +202,37 @@ namespace VELRALIX
                     }
                 case Cutscenes.List.MoveTo:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_MoveTo>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_MoveTo>();
                         break;
                     }
                 case Cutscenes.List.CombinedCutscenes:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_CombinedCutscene>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_CombinedCutscene>();
                         break;
                     }
                 case Cutscenes.List.CameraMoveTo:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_CameraMoveTo>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_CameraMoveTo>();
                         break;
                     }
                 case Cutscenes.List.DebugLog:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_DebugLog>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_DebugLog>();
                         break;
                     }
                 case Cutscenes.List.AudioPlay:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_AudioPlay>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_AudioPlay>();
                         break;
                     }
                 case Cutscenes.List.CameraShake:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_CameraShake>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_CameraShake>();
                         break;
                     }
                 case Cutscenes.List.Animate:
                     {
-                        Cutscenes.CutsceneAction t = go.AddComponent<Cutscenes.CutsceneAction_Animate>();
-                        list[index] = t;
+                        list[index] = go.AddComponent<Cutscenes.CutsceneAction_Animate>();
                         break;
                     }
                 default:
