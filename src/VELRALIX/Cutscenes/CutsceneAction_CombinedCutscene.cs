@@ -36,23 +36,23 @@ namespace VELRALIX.Cutscenes
                 return;
             }
 
-            GameObject GameObjectAction;
+            GameObject actionsHolder;
 
             // This object holds this action itself, so only an action on a child marks a holder.
-            CutsceneAction isAIChildPresent = null;
+            CutsceneAction firstChildAction = null;
             foreach (CutsceneAction childAction in gameObject.GetComponentsInChildren<CutsceneAction>())
             {
-                if (childAction.gameObject != gameObject && !isAIChildPresent)
+                if (childAction.gameObject != gameObject && !firstChildAction)
                 {
-                    isAIChildPresent = childAction;
+                    firstChildAction = childAction;
                 }
             }
 
-            if (!isAIChildPresent)
+            if (!firstChildAction)
             {
-                GameObjectAction = new GameObject("Cutscenes Actions");
-                GameObjectAction.transform.parent = gameObject.transform;
-                CutscenesActionsHolder = GameObjectAction;
+                actionsHolder = new GameObject("Cutscenes Actions");
+                actionsHolder.transform.parent = gameObject.transform;
+                CutscenesActionsHolder = actionsHolder;
             }
 
 
@@ -60,8 +60,8 @@ namespace VELRALIX.Cutscenes
             else
             {
 
-                GameObjectAction =
-                         isAIChildPresent.gameObject;
+                actionsHolder =
+                         firstChildAction.gameObject;
 
 
             }
@@ -74,7 +74,7 @@ namespace VELRALIX.Cutscenes
                 return;
             }
 
-            Cutscene.AddCutsceneActionInstance(ActionToAdd, GameObjectAction, combinedActions, index);
+            Cutscene.AddCutsceneActionInstance(ActionToAdd, actionsHolder, combinedActions, index);
 
 
 
@@ -144,10 +144,10 @@ namespace VELRALIX.Cutscenes
         /// </summary>
         public override void End()
         {
-            foreach (var NotStartedAction in combinedActions)
+            foreach (var action in combinedActions)
             {
-                NotStartedAction.started = false;
-                NotStartedAction.ended = false;
+                action.started = false;
+                action.ended = false;
             }
             ended = true;
         }
