@@ -30,8 +30,7 @@ namespace VELRALIX.Cutscenes
                 // Delays accumulate, and each routine also waits the action's own startDelay. With
                 // delays 1 and 2 and startDelay 0.5, the animations start at 1.5 s and 3.5 s.
                 yield return new WaitForSeconds(anim.startDelay);
-                IEnumerator routine = AnimateCutsceneAnimation(anim);
-                StartCoroutine(routine);
+                StartCoroutine(AnimateCutsceneAnimation(anim));
             }
             while (animationsEnded < animations.Count)
             {
