@@ -62,9 +62,9 @@ namespace VELRALIX.Cutscenes.Actions
         {
             if (actor != null)
             {
-                string Actor = actor.actorName ?? "DefaultActor";
-                string Speech = speech ?? "DefaultActor";
-                return "Say: (" + Speech + ") - " + Actor;
+                string actorName = actor.actorName ?? "DefaultActor";
+                string speechText = speech ?? "DefaultActor";
+                return "Say: (" + speechText + ") - " + actorName;
             }
             return "Say Something";
 
