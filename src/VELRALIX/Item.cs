@@ -223,12 +223,12 @@ namespace VELRALIX
 	public override IEnumerator IMoveBeforeUse ()
 	{
 		// Before taking, walks to the item's own sweet spot; once taken, to the focused object's.
-		Vector3 _sweetSpot;
+		Vector2 _sweetSpot;
 		if (!Taken) {
-			_sweetSpot = (Vector3)interactiveObject.SweetSpot;
+			_sweetSpot = interactiveObject.SweetSpot;
 		}else 
-			_sweetSpot = (Vector3)VELRALIX_Player.ii.FocusedObject.SweetSpot;
-		yield return StartCoroutine (Actor.MoveTo ((Vector2)_sweetSpot, VELRALIX_PlayerMovement.ii.movementSpeed));
+			_sweetSpot = VELRALIX_Player.ii.FocusedObject.SweetSpot;
+		yield return StartCoroutine (Actor.MoveTo (_sweetSpot, VELRALIX_PlayerMovement.ii.movementSpeed));
 	}
 
 	//just the normal object name essentially
