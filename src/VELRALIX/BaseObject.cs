@@ -128,8 +128,7 @@ namespace VELRALIX {
 		/// Returns null when neither this object nor any parent has a Room.
 		/// </summary>
 		public Room GetRoom(){
-			Room room = gameObject.GetComponentInParent<Room>();
-			return room;
+			return gameObject.GetComponentInParent<Room>();
 		}
 		
 

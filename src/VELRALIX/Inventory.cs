@@ -204,8 +204,6 @@ namespace VELRALIX{
 					
 					slots[index].slotGameObject.GetComponent<Image>().color = Color.white;
 				
-					Item item = slots[index].item;
-					
 					VELRALIX_Player.ii.SelectedInventoryObject = null;
 					
 					VELRALIX_GameState.ii.INVENTORY_ITEM_SELECTED = false;
@@ -284,8 +282,7 @@ namespace VELRALIX{
 	        
 			for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime) {
 	         
-		  		float newColor = Mathf.Lerp(alpha, aValue, t);
-		  		inventoryCanvasGroup.alpha = newColor;
+		  		inventoryCanvasGroup.alpha = Mathf.Lerp(alpha, aValue, t);
 		  	
 				yield return null;
 	     	}
