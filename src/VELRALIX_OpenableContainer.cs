@@ -61,15 +61,15 @@ public class VELRALIX_OpenableContainer : VELRALIX_Openable
         {
             s = VELRALIX_Defaults.ii.GetContainerAutoItemText();
 
-            foreach (VELRALIX_Item I in Items)
+            foreach (VELRALIX_Item item in Items)
             {
-                s += " " + I.getFriendlyName();
+                s += " " + item.getFriendlyName();
 
-                if (Items.IndexOf(I) == Items.Count - 2)
+                if (Items.IndexOf(item) == Items.Count - 2)
                 {
                     s += " and";
                 }
-                else if(Items.IndexOf(I) < Items.Count - 2)
+                else if(Items.IndexOf(item) < Items.Count - 2)
                 {
                     s += " ,";
                 }
