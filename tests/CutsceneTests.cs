@@ -223,7 +223,7 @@ public class CutsceneTests
 
         VELRALIX_Dialogue dialogue = linda.gameObject.AddComponent<VELRALIX_Dialogue>();
         TextAsset text = new TextAsset(System.IO.File.ReadAllText("Assets/Resources/Dialogues/Linda.Boombox.json")) { name = "Linda.Boombox" };
-        ExampleScene.New("Bug").AddComponent<bug>().txt = new[] { text };
+        ExampleScene.New("DialogueTexts").AddComponent<DialogueTexts>().txt = new[] { text };
         s.state.CurrentCustormer = linda;
         Examinable boombox = ScriptTests.Thing<Examinable>("Boombox", 6, -2);
         boombox.MoveActorBeforeAction = false;

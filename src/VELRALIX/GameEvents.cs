@@ -790,7 +790,7 @@ namespace VELRALIX {
             // for example "<customer name>.Boombox".
             string dialogueFilepath = VELRALIX_GameState.ii.CurrentCustormer.actorName + "." + callerAction.gameObject.GetComponent<InteractiveObject>().UniqueName;
             Debug.Log(dialogueFilepath);
-            dialogText = bug.ii.dict[dialogueFilepath];
+            dialogText = DialogueTexts.ii.dict[dialogueFilepath];
             // The customer's dialogue is loaded before the runOnce check, so it is refreshed even
             // when the walk-up part is skipped.
             VELRALIX_GameState.ii.CurrentCustormer.GetComponent<NPC>().canBeTalked = true;

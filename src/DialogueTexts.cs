@@ -3,23 +3,23 @@ using UnityEngine;
 using VELRALIX;
 using PELRINIX;
 
-public class bug : MonoBehaviour
+public class DialogueTexts : MonoBehaviour
 {
     public TextAsset[] txt;
     public Dictionary<string, TextAsset> dict;
 
     /// <summary>
-    /// Looked up lazily on first access; stays null when no bug exists in the scene, so the search
-    /// repeats on each later call.
+    /// Looked up lazily on first access; stays null when no DialogueTexts exists in the scene, so the
+    /// search repeats on each later call.
     /// </summary>
-    static bug _ii = null;
-    public static bug ii
+    static DialogueTexts _ii = null;
+    public static DialogueTexts ii
     {
         get
         {
             if (_ii == null)
             {
-                _ii = (bug)FindObjectOfType(typeof(bug));
+                _ii = (DialogueTexts)FindObjectOfType(typeof(DialogueTexts));
             }
             return _ii;
         }
