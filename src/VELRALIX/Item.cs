@@ -205,9 +205,9 @@ namespace VELRALIX
 			}
 		} 
 	}
-	public IEnumerator IExecuteCombineEvents(List<GameEvent> _onCombineEvents){
-		if (_onCombineEvents.Count > 0) {
-			foreach (GameEvent _event in _onCombineEvents) {
+	public IEnumerator IExecuteCombineEvents(List<GameEvent> _combineEvents){
+		if (_combineEvents.Count > 0) {
+			foreach (GameEvent _event in _combineEvents) {
 				if (_event == null)
 					continue;
 				if (_event.Disable)
